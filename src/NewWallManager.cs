@@ -192,7 +192,7 @@ public class NewWallManager : MonoBehaviour
                 }
                 subList[Random.Range(0, subList.Count)].ChangeState(BallonOrTrap(sequenceState));
                 break;
-            case NewReflexVRData.HandType.SameHand:
+            case not NewReflexVRData.HandType.SeparatedHands:
                 var l = new List<NewBalloon>(m_Balloons);
                 // Avoids the same balloon twice in a row, except when traps are on or only one
                 // balloon exists.

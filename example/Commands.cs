@@ -1,0 +1,222 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace ReflexVR.Example
+{
+    /// <summary>
+    /// The engine's part: registers the scenes, loads build index 0, and turns typed lines into
+    /// frames and input, as the player and its user would.
+    /// </summary>
+    public static class Commands
+    {
+        static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+        public static void Boot()
+        {
+            MenuScene.Register();
+            SessionScene.Register();
+            StroopScene.Register();
+            BalloonsScene.Register();
+            Host.Start(0);
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count && !Host.HasQuit; i++) Host.Frame();
+        }
+
+        /// <summary>Runs one line; false once the game has quit.</summary>
+        public static bool Run(string line)
+        {
+            int hash = line.IndexOf('#');
+            if (hash >= 0) line = line.Substring(0, hash);
+            string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (w.Length == 0) return !Host.HasQuit;
+            try
+            {
+                Execute(w);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("! " + w[0] + ": " + e.Message);
+            }
+            return !Host.HasQuit;
+        }
+
+        static void Execute(string[] w)
+        {
+            string rest = w.Length > 1 ? string.Join(" ", w.Skip(1)) : "";
+            switch (w[0])
+            {
+                case "load":
+                    SceneManager.LoadScene(rest);
+                    Frames(1);
+                    break;
+                case "wait":
+                    Frames((int)Math.Round(float.Parse(w[1], Inv) / Time.Step));
+                    break;
+                case "key":
+                    Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
+                    Frames(1);
+                    break;
+                case "axis":
+                    Host.SetAxis(w[1], float.Parse(w[2], Inv));
+                    break;
+                case "click":
+                    Click(Find(rest));
+                    Frames(1);
+                    break;
+                case "set":
+                    Set(Find(w[1]), string.Join(" ", w.Skip(2)));
+                    Frames(1);
+                    break;
+                case "field":
+                    SetMember(Component(Find(w[1]), w[2]), w[3], string.Join(" ", w.Skip(4)));
+                    Frames(1);
+                    break;
+                case "send":
+                    Send(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                    Frames(1);
+                    break;
+                case "touch":
+                    Touch(Find(w[1]), Find(w[2]));
+                    break;
+                case "print":
+                    GameObject target = Find(w[1]);
+                    Console.WriteLine(w[1] + ": " + (w.Length > 2 ? Member(target, w[2]) : Shown(target)));
+                    break;
+                case "quit":
+                    Quit();
+                    break;
+                default:
+                    Console.WriteLine("! unknown command: " + w[0]);
+                    break;
+            }
+        }
+
+        /// <summary>The game quits, as the player's window closing does.</summary>
+        public static void Quit()
+        {
+            Application.Quit();
+            Frames(1);
+        }
+
+        // A path from a root object, inactive objects included.
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Split(new[] { '/' }, 2);
+            foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.parent == null && t.name == parts[0]))
+            {
+                Transform t = parts.Length == 1 ? root : root.Find(parts[1]);
+                if (t != null) return t.gameObject;
+            }
+            throw new ArgumentException("no object " + path);
+        }
+
+        static Component Component(GameObject go, string type)
+        {
+            Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == type);
+            if (c == null) throw new ArgumentException("no " + type + " on " + go.name);
+            return c;
+        }
+
+        static void Click(GameObject go)
+        {
+            Toggle toggle = go.GetComponent<Toggle>();
+            if (toggle != null)
+            {
+                if (toggle.interactable) toggle.isOn = !toggle.isOn;
+                return;
+            }
+            Button button = go.GetComponent<Button>();
+            if (button == null) throw new ArgumentException(go.name + " is no button");
+            if (button.interactable) button.onClick.Invoke();
+        }
+
+        static void Set(GameObject go, string value)
+        {
+            if (go.GetComponent<Slider>() is Slider s) s.value = float.Parse(value, Inv);
+            else if (go.GetComponent<Toggle>() is Toggle t) t.isOn = bool.Parse(value);
+            else if (go.GetComponent<Dropdown>() is Dropdown d) d.value = int.Parse(value);
+            else if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown td) td.value = int.Parse(value);
+            else if (go.GetComponent<InputField>() is InputField f) { f.text = value; f.onEndEdit.Invoke(f.text); }
+            else if (go.GetComponent<TMP_InputField>() is TMP_InputField tf) { tf.text = value; tf.onEndEdit.Invoke(tf.text); }
+            else throw new ArgumentException(go.name + " has no control");
+        }
+
+        static void Send(GameObject go, string method, string arg)
+        {
+            MethodInfo m = go.GetComponents<MonoBehaviour>().Select(b => b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                .FirstOrDefault(x => x != null);
+            ParameterInfo[] p = m?.GetParameters();
+            go.SendMessage(method, arg == null || p == null || p.Length == 0 ? null : Convert(arg, p[0].ParameterType));
+        }
+
+        // Holds the controller on the target for one frame, then takes it away.
+        static void Touch(GameObject controller, GameObject target)
+        {
+            Vector3 back = controller.transform.position;
+            controller.transform.position = target.transform.position;
+            Frames(1);
+            controller.transform.position = back;
+            Frames(1);
+        }
+
+        static object Convert(string value, Type type)
+        {
+            if (type.IsEnum) return Enum.Parse(type, value, true);
+            if (type == typeof(Vector2Int))
+            {
+                string[] xy = value.Split(',');
+                return new Vector2Int(int.Parse(xy[0]), int.Parse(xy[1]));
+            }
+            return System.Convert.ChangeType(value, type, Inv);
+        }
+
+        static void SetMember(object target, string name, string value)
+        {
+            Type t = target.GetType();
+            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
+            PropertyInfo p = t.GetProperty(name);
+            if (p == null) throw new ArgumentException("no field " + name);
+            p.SetValue(target, Convert(value, p.PropertyType));
+        }
+
+        static string Member(GameObject go, string componentField)
+        {
+            string[] cf = componentField.Split('.');
+            object target = Component(go, cf[0]);
+            Type t = target.GetType();
+            object v = t.GetField(cf[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(target) ?? t.GetProperty(cf[1])?.GetValue(target);
+            return Format(v);
+        }
+
+        static string Format(object v)
+        {
+            if (v is float f) return f.ToString("0.###", Inv);
+            if (v is UnityEngine.Object o) return o ? o.name : "null";
+            return v == null ? "null" : System.Convert.ToString(v, Inv);
+        }
+
+        // The text or value that the object shows.
+        static string Shown(GameObject go)
+        {
+            if (go.GetComponent<Text>() is Text text) return text.text;
+            if (go.GetComponent<TMP_Text>() is TMP_Text tmp) return tmp.text;
+            if (go.GetComponent<InputField>() is InputField f) return f.text;
+            if (go.GetComponent<TMP_InputField>() is TMP_InputField tf) return tf.text;
+            if (go.GetComponent<Slider>() is Slider s) return Format(s.value);
+            if (go.GetComponent<Toggle>() is Toggle t) return t.isOn.ToString();
+            if (go.GetComponent<Dropdown>() is Dropdown d) return d.value + (d.options.Count > d.value ? " " + d.options[d.value].text : "");
+            if (go.GetComponent<Image>() is Image i) return "image " + (i.enabled ? "shown" : "hidden") + " fill " + Format(i.fillAmount);
+            return (go.activeInHierarchy ? "active" : "inactive") + " at " + go.transform.position;
+        }
+    }
+}

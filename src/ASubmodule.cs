@@ -1,0 +1,6 @@
+/// <summary>
+/// One activity of a session (SubmodulesManager); this game defines none.
+/// </summary>
+public class ASubmodule
+{
+}

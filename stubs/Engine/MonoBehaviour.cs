@@ -1,0 +1,92 @@
+// Stand-in for the engine's scripting base (MonoBehaviour) and coroutines: StartCoroutine runs a
+// routine to its first yield at once, then the frame loop resumes it as each yield instruction allows.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, enabledCalled, started;
+
+        public Coroutine StartCoroutine(IEnumerator routine)
+        {
+            Coroutine c = new Coroutine(this, routine);
+            Engine.coroutines.Add(c);
+            c.Step();
+            return c;
+        }
+        public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)GetType().GetMethod(method, Engine.Flags, null, Type.EmptyTypes, null).Invoke(this, null)); }
+        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.Root == routine) c.done = true; }
+        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
+        public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines) if (c.owner == this) c.done = true; }
+
+        public void Invoke(string method, float delay) { Engine.invokes.Add(new KeyValuePair<float, Action>(Time.time + delay, () => Engine.Call(this, method))); }
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+    public class CustomYieldInstruction : IEnumerator
+    {
+        public virtual bool keepWaiting { get { return false; } }
+        public object Current { get { return null; } }
+        public bool MoveNext() { return keepWaiting; }
+        public void Reset() { }
+    }
+    public class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float s) { seconds = s; } }
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float until;
+        public WaitForSecondsRealtime(float s) { until = Time.realtimeSinceStartup + s; }
+        public override bool keepWaiting { get { return Time.realtimeSinceStartup < until; } }
+    }
+    public class WaitUntil : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitUntil(Func<bool> p) { predicate = p; }
+        public override bool keepWaiting { get { return !predicate(); } }
+    }
+    public class WaitWhile : CustomYieldInstruction
+    {
+        readonly Func<bool> predicate;
+        public WaitWhile(Func<bool> p) { predicate = p; }
+        public override bool keepWaiting { get { return predicate(); } }
+    }
+    public class WaitForEndOfFrame : YieldInstruction { }
+    public class WaitForFixedUpdate : YieldInstruction { }
+
+    public class Coroutine : YieldInstruction
+    {
+        internal readonly MonoBehaviour owner;
+        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator Root;
+        internal bool done;
+        float waitUntil = -1;
+        Coroutine waitFor;
+
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Root = routine; stack.Push(routine); }
+
+        internal bool Ready { get { return !done && Time.time >= waitUntil && (waitFor == null || waitFor.done); } }
+
+        // Runs the routine to its next yield, going into nested routines.
+        internal void Step()
+        {
+            waitFor = null;
+            while (!done && stack.Count > 0)
+            {
+                IEnumerator top = stack.Peek();
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e) { Debug.LogException(e); done = true; return; }
+                if (!more) { stack.Pop(); continue; }
+                object y = top.Current;
+                if (y is WaitForSeconds w) { waitUntil = Time.time + w.seconds; return; }
+                if (y is Coroutine c) { waitFor = c; return; }
+                if (y is IEnumerator e2) { stack.Push(e2); continue; }
+                return;
+            }
+            done = true;
+        }
+    }
+}
