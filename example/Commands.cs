@@ -19,6 +19,7 @@ namespace ReflexVR.Example
 
         public static void Boot()
         {
+            I2.Loc.LocalizationManager.CurrentLanguage = "French";
             MenuScene.Register();
             SessionScene.Register();
             StroopScene.Register();
@@ -52,6 +53,7 @@ namespace ReflexVR.Example
         static void Execute(string[] w)
         {
             string rest = w.Length > 1 ? string.Join(" ", w.Skip(1)) : "";
+            int next;
             switch (w[0])
             {
                 case "load":
@@ -73,23 +75,27 @@ namespace ReflexVR.Example
                     Frames(1);
                     break;
                 case "set":
-                    Set(Find(w[1]), string.Join(" ", w.Skip(2)));
+                    Set(Path(w, 1, 1, out next), string.Join(" ", w.Skip(next)));
                     Frames(1);
                     break;
                 case "field":
-                    SetMember(Component(Find(w[1]), w[2]), w[3], string.Join(" ", w.Skip(4)));
+                    GameObject owner = Path(w, 1, 3, out next);
+                    SetMember(Component(owner, w[next]), w[next + 1], string.Join(" ", w.Skip(next + 2)));
                     Frames(1);
                     break;
                 case "send":
-                    Send(Find(w[1]), w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null);
+                    GameObject receiver = Path(w, 1, 1, out next);
+                    Send(receiver, w[next], next + 1 < w.Length ? string.Join(" ", w.Skip(next + 1)) : null);
                     Frames(1);
                     break;
                 case "touch":
-                    Touch(Find(w[1]), Find(w[2]));
+                    GameObject controller = Path(w, 1, 1, out next);
+                    Touch(controller, Find(string.Join(" ", w.Skip(next))));
                     break;
                 case "print":
-                    GameObject target = Find(w[1]);
-                    Console.WriteLine(w[1] + ": " + (w.Length > 2 ? Member(target, w[2]) : Shown(target)));
+                    bool member = w.Length > 2 && w[w.Length - 1].Contains('.') && !Exists(rest);
+                    GameObject target = member ? Path(w, 1, 1, out next) : Find(rest);
+                    Console.WriteLine((member ? string.Join(" ", w.Skip(1).Take(w.Length - 2)) : rest) + ": " + (member ? Member(target, w[w.Length - 1]) : Shown(target)));
                     break;
                 case "quit":
                     Quit();
@@ -98,6 +104,23 @@ namespace ReflexVR.Example
                     Console.WriteLine("! unknown command: " + w[0]);
                     break;
             }
+        }
+
+        // The longest run of words from start that names an object, leaving at least minRest words.
+        static GameObject Path(string[] w, int start, int minRest, out int next)
+        {
+            for (next = w.Length - minRest; next > start; next--)
+            {
+                string path = string.Join(" ", w.Skip(start).Take(next - start));
+                if (Exists(path)) return Find(path);
+            }
+            throw new ArgumentException("no object " + (w.Length > start ? w[start] : ""));
+        }
+
+        static bool Exists(string path)
+        {
+            try { Find(path); return true; }
+            catch (ArgumentException) { return false; }
         }
 
         /// <summary>The game quits, as the player's window closing does.</summary>
@@ -152,8 +175,8 @@ namespace ReflexVR.Example
 
         static void Send(GameObject go, string method, string arg)
         {
-            MethodInfo m = go.GetComponents<MonoBehaviour>().Select(b => b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                .FirstOrDefault(x => x != null);
+            MethodInfo m = go.GetComponents<MonoBehaviour>().SelectMany(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
             ParameterInfo[] p = m?.GetParameters();
             go.SendMessage(method, arg == null || p == null || p.Length == 0 ? null : Convert(arg, p[0].ParameterType));
         }
@@ -202,6 +225,7 @@ namespace ReflexVR.Example
         {
             if (v is float f) return f.ToString("0.###", Inv);
             if (v is UnityEngine.Object o) return o ? o.name : "null";
+            if (v is System.Collections.IEnumerable list && !(v is string)) return string.Join(", ", list.Cast<object>().Select(Format));
             return v == null ? "null" : System.Convert.ToString(v, Inv);
         }
 
@@ -215,6 +239,8 @@ namespace ReflexVR.Example
             if (go.GetComponent<Slider>() is Slider s) return Format(s.value);
             if (go.GetComponent<Toggle>() is Toggle t) return t.isOn.ToString();
             if (go.GetComponent<Dropdown>() is Dropdown d) return d.value + (d.options.Count > d.value ? " " + d.options[d.value].text : "");
+            if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown td) return td.value + (td.options.Count > td.value ? " " + td.options[td.value].text : "");
+            if (go.GetComponent<Button>() is Button b) return "button " + (b.isActiveAndEnabled ? "shown" : "hidden") + (b.interactable ? "" : " greyed");
             if (go.GetComponent<Image>() is Image i) return "image " + (i.enabled ? "shown" : "hidden") + " fill " + Format(i.fillAmount);
             return (go.activeInHierarchy ? "active" : "inactive") + " at " + go.transform.position;
         }

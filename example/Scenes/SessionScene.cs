@@ -51,7 +51,7 @@ namespace ReflexVR.Example
 
             // Camera rig: the headset camera recenters (floor height, then its own height)
             GameObject rig = Kit.Make("[CameraRig]");
-            GameObject eye = Kit.Make("Camera (eye)", rig.transform, typeof(Camera), typeof(SteamVR_Render), typeof(ResetView_HTC));
+            GameObject eye = Kit.Make("Camera", rig.transform, typeof(Camera), typeof(SteamVR_Render), typeof(ResetView_HTC));
             eye.tag = "MainCamera";
             Camera camera = eye.GetComponent<Camera>();
             ResetView_HTC reset = eye.GetComponent<ResetView_HTC>();
@@ -167,6 +167,7 @@ namespace ReflexVR.Example
             CommunicationParameter yPos = Param(module, "Position verticale", "Vertical position", ParameterUIComponentType.TEXT, null, "m");
             yPos.StatusType = ParameterStatusType.GLOBAL_FSM;
             yPos.FSMStringName = "YPos";
+            yPos.ParamType = "FLOAT";
             link.GetComponent<CommunicationManagerHandler>().CommunicationModules = new List<CommunicationModule> { module };
             Kit.Make("QuitWhitGP", null, typeof(QuitWhitGP)).GetComponent<QuitWhitGP>().ComManHandler = link.GetComponent<CommunicationManagerHandler>();
 
