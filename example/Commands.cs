@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -130,13 +131,19 @@ namespace ReflexVR.Example
             Frames(1);
         }
 
-        // A path from a root object, inactive objects included.
+        // A path from a root object, inactive objects included; "name[2]" is the third of that name.
         public static GameObject Find(string path)
         {
-            string[] parts = path.Split(new[] { '/' }, 2);
+            string[] parts = path.Split('/');
             foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.parent == null && t.name == parts[0]))
             {
-                Transform t = parts.Length == 1 ? root : root.Find(parts[1]);
+                Transform t = root;
+                foreach (string part in parts.Skip(1))
+                {
+                    Match m = Regex.Match(part, @"^(.*)\[(\d+)\]$");
+                    string name = m.Success ? m.Groups[1].Value : part;
+                    t = t?.Cast<Transform>().Where(c => c.name == name).ElementAtOrDefault(m.Success ? int.Parse(m.Groups[2].Value) : 0);
+                }
                 if (t != null) return t.gameObject;
             }
             throw new ArgumentException("no object " + path);
@@ -175,8 +182,10 @@ namespace ReflexVR.Example
 
         static void Send(GameObject go, string method, string arg)
         {
-            MethodInfo m = go.GetComponents<MonoBehaviour>().SelectMany(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            var found = go.GetComponents<MonoBehaviour>().SelectMany(b => b.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1)).ToList();
+            // Of overloads (SceneHandler.LoadScene), the one whose type the argument reads as, strings last.
+            MethodInfo m = found.FirstOrDefault(x => arg != null && x.GetParameters()[0].ParameterType != typeof(string) && Reads(arg, x.GetParameters()[0].ParameterType)) ?? found.FirstOrDefault();
             ParameterInfo[] p = m?.GetParameters();
             go.SendMessage(method, arg == null || p == null || p.Length == 0 ? null : Convert(arg, p[0].ParameterType));
         }
@@ -191,6 +200,12 @@ namespace ReflexVR.Example
             Frames(1);
         }
 
+        static bool Reads(string value, Type type)
+        {
+            try { Convert(value, type); return true; }
+            catch (Exception) { return false; }
+        }
+
         static object Convert(string value, Type type)
         {
             if (type.IsEnum) return Enum.Parse(type, value, true);
@@ -198,6 +213,11 @@ namespace ReflexVR.Example
             {
                 string[] xy = value.Split(',');
                 return new Vector2Int(int.Parse(xy[0]), int.Parse(xy[1]));
+            }
+            if (type == typeof(Vector3))
+            {
+                float[] v = value.Split(',').Select(x => float.Parse(x, Inv)).ToArray();
+                return new Vector3(v[0], v[1], v[2]);
             }
             return System.Convert.ChangeType(value, type, Inv);
         }

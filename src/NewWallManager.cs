@@ -517,8 +517,8 @@ public class NewWallManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A snapshot of the settings that affect geometry, used to detect when the wall must be
-    /// rebuilt.
+    /// A snapshot of the settings that affect geometry and material, used to detect when the wall
+    /// must be rebuilt.
     /// </summary>
     public class LastGeneratedWall
     {
@@ -528,6 +528,7 @@ public class NewWallManager : MonoBehaviour
         public bool UseFlatWall;
         public Vector2Int BallonsMatrix;
         public float BalloonSize;
+        public int materialIndex;
 
         public LastGeneratedWall(int horizontalAngle, float verticalHeight, float distanceToBalloons, bool useFlatWall, Vector2Int ballonsMatrix, float balloonSize)
         {
@@ -547,6 +548,7 @@ public class NewWallManager : MonoBehaviour
             UseFlatWall = newReflexVRData.UseFlatWall;
             BallonsMatrix = newReflexVRData.BallonsMatrix;
             BalloonSize = newReflexVRData.BalloonSize;
+            materialIndex = newReflexVRData.materialIndex;
         }
 
         public override bool Equals(object obj)
@@ -571,7 +573,8 @@ public class NewWallManager : MonoBehaviour
                    DistanceToBalloons == newReflexVRData.DistanceToBalloons &&
                    UseFlatWall == newReflexVRData.UseFlatWall &&
                    BallonsMatrix.Equals(newReflexVRData.BallonsMatrix) &&
-                   BalloonSize == newReflexVRData.BalloonSize;
+                   BalloonSize == newReflexVRData.BalloonSize &&
+                   materialIndex == newReflexVRData.materialIndex;
         }
 
         public override int GetHashCode()

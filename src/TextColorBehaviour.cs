@@ -173,6 +173,7 @@ public class TextColorBehaviour : MonoBehaviour
         // Stops any pending round so two coroutines never light cubes at the same time.
         if (CoroutineMode != null)
             StopCoroutine(CoroutineMode);
+        TrueTimer = BlocksTimer;
         CoroutineMode = SetCubeBehaviourModeColor();
         StartCoroutine(CoroutineMode);
     }

@@ -16,7 +16,13 @@ public sealed class Play : IDisposable
     {
         Directory.CreateDirectory(Path.Combine(Folder, "Data"));
         Directory.SetCurrentDirectory(Folder);
-        foreach (string f in platformFiles) File.WriteAllText(f, "");
+        foreach (string f in platformFiles)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(f)));
+            File.WriteAllText(f, "");
+        }
+        // A new game process: the platform link reads Input.json again.
+        typeof(CommunicationManagerHandler).GetProperty("CommunicationManagerInstance").SetValue(null, null);
         Commands.Boot();
     }
 
@@ -39,7 +45,7 @@ public sealed class Play : IDisposable
     /// <summary>What `print` shows for an object, or one of its fields.</summary>
     public string Show(string what)
     {
-        string line = Run("print " + what).Trim().Split('\n').Last();
+        string line = Run("print " + what).TrimEnd('\r', '\n').Split('\n').Last();
         return line.Substring(line.IndexOf(": ") + 2).Trim();
     }
 

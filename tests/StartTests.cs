@@ -3,17 +3,17 @@ using Xunit;
 public class StartTests
 {
     [Theory]
-    [InlineData("ReflexVR_Menu")]
-    [InlineData("ReflexVR_Session")]
-    [InlineData("ReflexVR_Stroop")]
-    [InlineData("ReflexVR_Balloons")]
-    public void EachSceneLoadsAndRunsWithoutException(string scene)
+    [InlineData("ReflexVR_Menu", "Canvas/MainMenu")]
+    [InlineData("ReflexVR_Session", "CanvasUI")]
+    [InlineData("ReflexVR_Stroop", "StroopCanvas")]
+    [InlineData("ReflexVR_Balloons", "WallManager")]
+    public void EachSceneLoadsAndRunsWithoutException(string scene, string landmark)
     {
         using (Play play = new Play())
         {
             string output = play.Run("load " + scene, "wait 5");
             Assert.DoesNotContain("Exception", output);
-            Assert.Contains("ReflexVR", play.Run("print SceneHandler"), System.StringComparison.Ordinal);
+            Assert.StartsWith("active", play.Show(landmark));
         }
     }
 }

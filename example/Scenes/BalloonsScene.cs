@@ -45,8 +45,9 @@ namespace ReflexVR.Example
             data.stickTilt = 0;
             data.stickLength = 70;
 
-            // Template: the renderer's bounds (0.15 m, as in the menu) are the balloon's size at BalloonSize 100; the
-            // wall scales each copy by BalloonSize / 100, so the collider is a child of that size.
+            // Template: the renderer's bounds (0.15 m, as in the menu) are the balloon's size at
+            // BalloonSize 100; the wall scales each copy by BalloonSize / 100, so the collider is a
+            // child of that size, and the kinematic Rigidbody hands its triggers to NewBalloon.
             Transform prefabs = Kit.Prefabs();
             GameObject balloon = Kit.Make("Balloon", prefabs, typeof(MeshFilter), typeof(MeshRenderer), typeof(AudioSource), typeof(Rigidbody), typeof(NewBalloon));
             balloon.transform.localScale = Vector3.one * 0.15f;
@@ -131,6 +132,9 @@ namespace ReflexVR.Example
             ui.SliderBlock_DisplayDuration = Block("SliderBlock_DisplayDuration", settings, "Balloon duration", 0.5f, 10, 3, false, "0.0", " s");
             ui.SliderBlock_TrapPercentage = Block("SliderBlock_TrapPercentage", settings, "Traps", 0, 100, 20, true, "0", " %");
             ui.SliderBlock_DeltaAngle = Block("SliderBlock_DeltaAngle", settings, "Horizontal offset", -90, 90, 0, false, "0", "°");
+            // The offset stays within the wall's horizontal angle either way.
+            ui.SliderBlock_DeltaAngle.valueMin = ui.SliderBlock_DeltaAngle.valueMax = ui.SliderBlock_AngleHorizontal.slider;
+            ui.SliderBlock_DeltaAngle.coefValueMin = -1;
             wall.Slider_ArrowLength = Block("SliderBlock_ArrowLength", settings, "Stick length", 0, 100, 70, true, "0", " %");
             wall.Slider_ArrowInclinaison = Block("SliderBlock_ArrowInclinaison", settings, "Stick tilt", 0, 90, 0, true, "0", "°");
             ui.Toggle_EnableTraps = Kit.Toggle("Toggle_EnableTraps", settings, false);

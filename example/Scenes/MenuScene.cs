@@ -26,6 +26,8 @@ namespace ReflexVR.Example
             Kit.Add<ReflexVRData>("ReflexVRData");
             NewReflexVRData balloonData = Kit.Add<NewReflexVRData>("NewReflexVRData");
             balloonData.materials = new[] { Kit.Mat("Mur_Bois", new Color(0.55f, 0.35f, 0.2f)), Kit.Mat("Mur_Pierre", Color.gray) };
+            // The localisation source's one term for a wall material (the other keeps its name).
+            I2.Loc.LocalizationManager.AddTranslation("French", "Mur_Bois", "Mur en bois");
             balloonData.BalloonBaseColor = new Color(0.8f, 0.8f, 0.8f);
             balloonData.BalloonLeftColor = Color.blue;
             balloonData.BalloonRightColor = Color.red;

@@ -168,6 +168,14 @@ namespace ReflexVR.Example
             yPos.StatusType = ParameterStatusType.GLOBAL_FSM;
             yPos.FSMStringName = "YPos";
             yPos.ParamType = "FLOAT";
+            Param(module, "Colonnes", "Columns", ParameterUIComponentType.TMP_INPUTFIELD, matrix.Find("XField").GetComponent<TMP_InputField>(), "");
+            Param(module, "Séquence", "Sequence", ParameterUIComponentType.TMP_DROPDOWN, presets, "");
+            // The wall's FSM keeps its own tries and reaction times
+            PlayMakerFSM fsm = container.GetComponent<PlayMakerFSM>();
+            fsm.FsmVariables.AddVariable(new FsmInt("Tries"));
+            fsm.FsmVariables.AddVariable(new FsmArray("Reflexes") { ElementType = VariableType.Float });
+            Local(Param(module, "Essais", "Tries", ParameterUIComponentType.TEXT, null, ""), fsm, "Tries", "INT");
+            Local(Param(module, "Temps de réaction", "Reaction times", ParameterUIComponentType.TEXT, null, "s"), fsm, "Reflexes", "ARRAY");
             link.GetComponent<CommunicationManagerHandler>().CommunicationModules = new List<CommunicationModule> { module };
             Kit.Make("QuitWhitGP", null, typeof(QuitWhitGP)).GetComponent<QuitWhitGP>().ComManHandler = link.GetComponent<CommunicationManagerHandler>();
 
@@ -222,6 +230,14 @@ namespace ReflexVR.Example
             p.UIComponents[(int)type] = control;
             module.Parameters.Add(french, p);
             return p;
+        }
+
+        static void Local(CommunicationParameter p, PlayMakerFSM fsm, string variable, string type)
+        {
+            p.StatusType = ParameterStatusType.LOCAL_FSM;
+            p.LocalFSM = fsm;
+            p.FSMStringName = variable;
+            p.ParamType = type;
         }
 
         // A private [SerializeField] field, as the scene file sets it.

@@ -99,8 +99,8 @@ namespace UnityEngine
         bool instanced;
         public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new[] { value }; instanced = false; } }
         public Material[] sharedMaterials { get { return shared; } set { shared = value; instanced = false; } }
-        // The renderer's own copy of its materials, made on the first read.
-        public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { shared = new[] { value }; instanced = true; } }
+        // The renderer's own copy of its materials, made on the first read after each assignment.
+        public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { shared = new[] { value }; instanced = false; } }
         public Material[] materials
         {
             get

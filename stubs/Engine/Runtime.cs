@@ -19,6 +19,9 @@ namespace UnityEngine
             Engine.coroutines.Clear();
             Engine.invokes.Clear();
             Time.Reset();
+            Random.InitState(0);
+            Input.down.Clear();
+            Input.axes.Clear();
             Application.quitting = Application.hasQuit = false;
             SceneManagement.SceneManager.LoadScene(buildIndex);
             Engine.EndOfFrame();
