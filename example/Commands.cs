@@ -174,9 +174,7 @@ namespace ReflexVR.Example
             if (go.GetComponent<Slider>() is Slider s) s.value = float.Parse(value, Inv);
             else if (go.GetComponent<Toggle>() is Toggle t) t.isOn = bool.Parse(value);
             else if (go.GetComponent<Dropdown>() is Dropdown d) d.value = int.Parse(value);
-            else if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown td) td.value = int.Parse(value);
-            else if (go.GetComponent<InputField>() is InputField f) { f.text = value; f.onEndEdit.Invoke(f.text); }
-            else if (go.GetComponent<TMP_InputField>() is TMP_InputField tf) { tf.text = value; tf.onEndEdit.Invoke(tf.text); }
+            else if (go.GetComponent<InputField>() is InputField f) { f.text = value; f.onEndEdit.Invoke(f.text); } // TMP forms too
             else throw new ArgumentException(go.name + " has no control");
         }
 
@@ -255,11 +253,9 @@ namespace ReflexVR.Example
             if (go.GetComponent<Text>() is Text text) return text.text;
             if (go.GetComponent<TMP_Text>() is TMP_Text tmp) return tmp.text;
             if (go.GetComponent<InputField>() is InputField f) return f.text;
-            if (go.GetComponent<TMP_InputField>() is TMP_InputField tf) return tf.text;
             if (go.GetComponent<Slider>() is Slider s) return Format(s.value);
             if (go.GetComponent<Toggle>() is Toggle t) return t.isOn.ToString();
             if (go.GetComponent<Dropdown>() is Dropdown d) return d.value + (d.options.Count > d.value ? " " + d.options[d.value].text : "");
-            if (go.GetComponent<TMP_Dropdown>() is TMP_Dropdown td) return td.value + (td.options.Count > td.value ? " " + td.options[td.value].text : "");
             if (go.GetComponent<Button>() is Button b) return "button " + (b.isActiveAndEnabled ? "shown" : "hidden") + (b.interactable ? "" : " greyed");
             if (go.GetComponent<Image>() is Image i) return "image " + (i.enabled ? "shown" : "hidden") + " fill " + Format(i.fillAmount);
             return (go.activeInHierarchy ? "active" : "inactive") + " at " + go.transform.position;

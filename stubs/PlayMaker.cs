@@ -1,9 +1,8 @@
 // Stand-in for PlayMaker (namespace HutongGames.PlayMaker, and PlayMakerFSM in the global
 // namespace): the FSM variables (named variables of a type, global or per FSM) and the FSM
 // component. No state machine runs here: SendEvent records each event by name, in order, in
-// SentEvents for the host to read. The host adds variables with FsmVariables.AddVariable (or by
-// setting the typed arrays, FloatVariables...), on FsmVariables.GlobalVariables or on an FSM's
-// FsmVariables.
+// SentEvents for the host to read. The host adds variables with FsmVariables.AddVariable, on
+// FsmVariables.GlobalVariables or on an FSM's FsmVariables.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,8 +28,6 @@ namespace HutongGames.PlayMaker
         public abstract VariableType VariableType { get; }
         // The value, boxed; setting it takes a value of the variable's own type.
         public abstract object RawValue { get; set; }
-
-        public override string ToString() { return RawValue == null ? "None" : RawValue.ToString(); }
     }
 
     [Serializable]
@@ -78,7 +75,7 @@ namespace HutongGames.PlayMaker
     }
 
     // An array of elements of ElementType. Values holds them boxed; floatValues, intValues,
-    // boolValues and stringValues read them as a typed copy and replace them when set.
+    // boolValues and stringValues read them as a typed copy.
     [Serializable]
     public class FsmArray : NamedVariable
     {
@@ -90,14 +87,12 @@ namespace HutongGames.PlayMaker
 
         public VariableType ElementType { get { return elementType; } set { elementType = value; } }
         public object[] Values { get { return values; } set { values = value ?? new object[0]; } }
-        public int Length { get { return values.Length; } }
         public override VariableType VariableType { get { return VariableType.Array; } }
         public override object RawValue { get { return values; } set { Values = (object[])value; } }
 
-        public float[] floatValues { get { return values.Select(v => (float)v).ToArray(); } set { values = value.Cast<object>().ToArray(); } }
-        public int[] intValues { get { return values.Select(v => (int)v).ToArray(); } set { values = value.Cast<object>().ToArray(); } }
-        public bool[] boolValues { get { return values.Select(v => (bool)v).ToArray(); } set { values = value.Cast<object>().ToArray(); } }
-        public string[] stringValues { get { return values.Select(v => (string)v).ToArray(); } set { values = value.Cast<object>().ToArray(); } }
+        public float[] floatValues { get { return values.Select(v => (float)v).ToArray(); } }
+        public bool[] boolValues { get { return values.Select(v => (bool)v).ToArray(); } }
+        public string[] stringValues { get { return values.Select(v => (string)v).ToArray(); } }
     }
 
     // A set of named variables: the global one (GlobalVariables) or an FSM's own.
@@ -116,20 +111,6 @@ namespace HutongGames.PlayMaker
             if (i >= 0) variables[i] = variable; else variables.Add(variable);
             return variable;
         }
-
-        public FsmFloat[] FloatVariables { get { return variables.OfType<FsmFloat>().ToArray(); } set { Replace(value); } }
-        public FsmInt[] IntVariables { get { return variables.OfType<FsmInt>().ToArray(); } set { Replace(value); } }
-        public FsmBool[] BoolVariables { get { return variables.OfType<FsmBool>().ToArray(); } set { Replace(value); } }
-        public FsmString[] StringVariables { get { return variables.OfType<FsmString>().ToArray(); } set { Replace(value); } }
-        public FsmArray[] ArrayVariables { get { return variables.OfType<FsmArray>().ToArray(); } set { Replace(value); } }
-
-        void Replace<T>(T[] list) where T : NamedVariable
-        {
-            variables.RemoveAll(v => v is T);
-            if (list != null) variables.AddRange(list.Where(v => v != null));
-        }
-
-        public NamedVariable[] GetAllNamedVariables() { return variables.ToArray(); }
 
         // The variable of that name, or null.
         public NamedVariable FindVariable(string name) { return variables.FirstOrDefault(v => v.Name == name); }

@@ -1,8 +1,7 @@
 // Stand-in for the engine's UI module (UnityEngine.UI): Dropdown. The options are a list of
 // OptionData (text, image); value is the index of the chosen one. Setting value clamps it to the
 // options (and is ignored while there are none) and fires onValueChanged(value) when it changes.
-// ClearOptions sets value back to 0 without firing. The caption (captionText, captionImage) shows the
-// chosen option after each change, each options edit done through the dropdown, RefreshShownValue and Start.
+// ClearOptions sets value back to 0 without firing.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -28,15 +27,11 @@ namespace UnityEngine.UI
 
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
-        [SerializeField] Text m_CaptionText;
-        [SerializeField] Image m_CaptionImage;
         [SerializeField] List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] int m_Value;
         [SerializeField] DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public Image captionImage { get { return m_CaptionImage; } set { m_CaptionImage = value; RefreshShownValue(); } }
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); RefreshShownValue(); } }
+        public List<OptionData> options { get { return m_Options; } set { m_Options = value ?? new List<OptionData>(); } }
         public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public int value { get { return m_Value; } set { Set(value, true); } }
 
@@ -46,26 +41,12 @@ namespace UnityEngine.UI
             int v = Mathf.Clamp(input, 0, m_Options.Count - 1);
             if (v == m_Value) return;
             m_Value = v;
-            RefreshShownValue();
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
 
-        protected override void Start() { base.Start(); RefreshShownValue(); }
-
-        public void RefreshShownValue()
-        {
-            OptionData data = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)] : null;
-            if (m_CaptionText != null) m_CaptionText.text = data != null && data.text != null ? data.text : "";
-            if (m_CaptionImage != null)
-            {
-                m_CaptionImage.sprite = data != null ? data.image : null;
-                m_CaptionImage.enabled = m_CaptionImage.sprite != null;
-            }
-        }
-
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
-        public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); }
+        public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); }
+        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); }
+        public void ClearOptions() { m_Options.Clear(); m_Value = 0; }
     }
 }

@@ -17,13 +17,6 @@ namespace UnityEngine.Events
 
         protected void AddCall(Delegate call) { if (call != null) calls.Add(call); }
 
-        // Removes every listener with this target and method.
-        protected void RemoveCall(Delegate call)
-        {
-            if (call != null) calls.RemoveAll(c => ReferenceEquals(c.Target, call.Target) && c.Method == call.Method);
-        }
-
-        public void RemoveAllListeners() { calls.Clear(); }
 
         // The listeners to call now: a listener whose target is a destroyed object is left out.
         protected List<Delegate> PrepareInvoke()
@@ -38,7 +31,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { AddCall(call); }
-        public void RemoveListener(UnityAction call) { RemoveCall(call); }
         public void Invoke() { foreach (Delegate d in PrepareInvoke()) ((UnityAction)d)(); }
     }
 
@@ -46,7 +38,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddCall(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveCall(call); }
         public void Invoke(T0 arg0) { foreach (Delegate d in PrepareInvoke()) ((UnityAction<T0>)d)(arg0); }
     }
 }

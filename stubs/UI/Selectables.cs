@@ -13,8 +13,6 @@ namespace UnityEngine.UI
         [SerializeField] bool m_Interactable = true;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-
-        public virtual bool IsInteractable() { return m_Interactable; }
     }
 
     public class Button : Selectable
@@ -103,20 +101,11 @@ namespace UnityEngine.UI
                 m_Toggles[0].isOn = true;
                 NotifyToggleOn(m_Toggles[0]);
             }
-            List<Toggle> on = ActiveToggles().ToList();
+            List<Toggle> on = m_Toggles.Where(t => t.isOn).ToList();
             if (on.Count > 1) foreach (Toggle t in on.Skip(1)) t.isOn = false;
         }
 
         public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in m_Toggles.ToList()) t.Set(false, sendCallback);
-            m_AllowSwitchOff = old;
-        }
     }
 
     // The value stays within [minValue, maxValue] (rounded when wholeNumbers); changing a bound or
