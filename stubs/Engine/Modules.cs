@@ -17,8 +17,6 @@ namespace UnityEngine
     }
     public class BoxCollider : Collider { }
     public class SphereCollider : Collider { }
-    public class MeshCollider : Collider { }
-    public class CapsuleCollider : Collider { }
     public class Rigidbody : Component { public bool isKinematic, useGravity; }
 
     public class Collision
@@ -67,9 +65,7 @@ namespace UnityEngine
     }
 
     public class Texture : Object { }
-    public class Texture2D : Texture { }
     public class Sprite : Object { }
-    public class Font : Object { }
     public class Shader : Object { }
     public class AudioClip : Object { }
 
@@ -87,8 +83,6 @@ namespace UnityEngine
         public Vector3[] vertices = new Vector3[0];
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
     public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
 
@@ -98,7 +92,6 @@ namespace UnityEngine
         Material[] shared = new Material[1];
         bool instanced;
         public Material sharedMaterial { get { return shared.Length > 0 ? shared[0] : null; } set { shared = new[] { value }; instanced = false; } }
-        public Material[] sharedMaterials { get { return shared; } set { shared = value; instanced = false; } }
         // The renderer's own copy of its materials, made on the first read after each assignment.
         public Material material { get { return materials.Length > 0 ? materials[0] : null; } set { shared = new[] { value }; instanced = false; } }
         public Material[] materials
@@ -113,18 +106,14 @@ namespace UnityEngine
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class LineRenderer : Renderer { }
 
     public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
     public class Camera : Behaviour
     {
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public int cullingMask = -1;
-        public Color backgroundColor;
         public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
     }
-    public class Light : Behaviour { }
 
     public class AudioSource : Behaviour
     {
@@ -135,7 +124,6 @@ namespace UnityEngine
         public int playCount;
         public void Play() { isPlaying = true; playCount++; }
         public void Stop() { isPlaying = false; }
-        public void PlayOneShot(AudioClip c) { playCount++; }
     }
 
     public class ParticleSystem : Component

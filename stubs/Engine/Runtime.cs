@@ -39,8 +39,6 @@ namespace UnityEngine
         public const float Step = 0.02f;
         public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return Step; } }
-        public static float fixedDeltaTime { get { return Step; } }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -109,7 +107,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.WriteLine(message); }
         public static void Log(object message, Object context) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
         public static void LogException(Exception e) { Console.WriteLine(e.GetType().FullName + ": " + e.Message + Environment.NewLine + e.StackTrace); }
     }
