@@ -5,7 +5,8 @@ namespace LorreNix.TrackerManager
 {
     /// <summary>
     /// Body trackers (knees, ankles...) present in the scene. A tracker is an object tagged
-    /// "Tracker"; it counts only while active, as the runtime shows it only while the device is on.
+    /// "Tracker"; it counts only while active, as the runtime shows it only while the device is on
+    /// (GameObject.FindGameObjectsWithTag sees active objects only).
     /// </summary>
     public static class TrackersManager
     {
@@ -16,15 +17,7 @@ namespace LorreNix.TrackerManager
         /// </summary>
         public static List<GameObject> GetActiveTrackers()
         {
-            List<GameObject> trackers = new List<GameObject>();
-            foreach (GameObject tracker in GameObject.FindGameObjectsWithTag(TrackerTag))
-            {
-                if (tracker != null && tracker.activeInHierarchy)
-                {
-                    trackers.Add(tracker);
-                }
-            }
-            return trackers;
+            return new List<GameObject>(GameObject.FindGameObjectsWithTag(TrackerTag));
         }
     }
 }
