@@ -44,9 +44,14 @@ namespace ReflexVR.Example
             {
                 Execute(w);
             }
-            catch (Exception e)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
             {
                 Console.WriteLine("! " + w[0] + ": " + e.Message);
+            }
+            catch (Exception e)
+            {
+                // Thrown by a script that the command called, as a UI event does: the engine's console shows it.
+                Debug.LogException(e);
             }
             return !Host.HasQuit;
         }
