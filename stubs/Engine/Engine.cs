@@ -118,7 +118,6 @@ namespace UnityEngine
             {
                 Object copy = (Object)CopyFields(original, Activator.CreateInstance(original.GetType(), true), null);
                 copy.name = original.name;
-                copy.destroyed = false;
                 return copy;
             }
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -127,9 +126,6 @@ namespace UnityEngine
             GameObject root = CopyTree(src, map);
             foreach (KeyValuePair<object, object> pair in map.ToList()) if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
             root.name = src.name + "(Clone)";
-            root.transform.localPosition = src.transform.localPosition;
-            root.transform.localRotation = src.transform.localRotation;
-            root.transform.localScale = src.transform.localScale;
             root.transform.SetParent(parent, false);
             building = wasBuilding;
             if (root.activeInHierarchy) Activate(root);
@@ -145,7 +141,6 @@ namespace UnityEngine
             g.transform.localPosition = src.transform.localPosition;
             g.transform.localRotation = src.transform.localRotation;
             g.transform.localScale = src.transform.localScale;
-            if (src.transform is RectTransform rs) { ((RectTransform)g.transform).sizeDelta = rs.sizeDelta; ((RectTransform)g.transform).anchoredPosition = rs.anchoredPosition; }
             foreach (Component c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;

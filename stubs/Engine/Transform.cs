@@ -94,8 +94,5 @@ namespace UnityEngine
         public void Rotate(Vector3 e) { Rotate(e.x, e.y, e.z); }
     }
 
-    public class RectTransform : Transform
-    {
-        public Vector2 sizeDelta, anchoredPosition;
-    }
+    public class RectTransform : Transform { }
 }
