@@ -1,6 +1,5 @@
 // Stand-in for I2 Localization (namespace I2.Loc): the current language and the translation of a
-// term in it. The terms come from a table that the host fills (Terms: language, then term, then
-// translation; or AddTranslation). A term the table lacks for the language translates to null.
+// term in it. The terms come from a table that the host fills with AddTranslation. A term the table lacks for the language translates to null.
 // Right-to-left fixing and parameters do nothing here: the game's languages read left to right
 // and its terms carry no parameters.
 using System.Collections.Generic;
@@ -11,7 +10,7 @@ namespace I2.Loc
     public static class LocalizationManager
     {
         // Language name, then term, then translation.
-        public static readonly Dictionary<string, Dictionary<string, string>> Terms = new Dictionary<string, Dictionary<string, string>>();
+        static readonly Dictionary<string, Dictionary<string, string>> Terms = new Dictionary<string, Dictionary<string, string>>();
 
         public static string CurrentLanguage { get; set; } = "English";
 

@@ -74,7 +74,7 @@ namespace HutongGames.PlayMaker
         public override object RawValue { get { return value; } set { Value = (string)value; } }
     }
 
-    // An array of elements of ElementType. Values holds them boxed; floatValues, intValues,
+    // An array of elements of ElementType. Values holds them boxed; floatValues,
     // boolValues and stringValues read them as a typed copy.
     [Serializable]
     public class FsmArray : NamedVariable

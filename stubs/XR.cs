@@ -1,6 +1,5 @@
 // Stand-in for the engine's XR module (UnityEngine.XR). No headset is loaded here: the device name
-// and model are empty. InputTracking.Recenter has no tracking to reset; it counts the calls
-// (RecenterCount) for the host to see.
+// and model are empty. InputTracking.Recenter has no tracking to reset.
 namespace UnityEngine.XR
 {
     public static class XRSettings
@@ -15,8 +14,6 @@ namespace UnityEngine.XR
 
     public static class InputTracking
     {
-        public static int RecenterCount { get; private set; }
-
-        public static void Recenter() { RecenterCount++; }
+        public static void Recenter() { }
     }
 }

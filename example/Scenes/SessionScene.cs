@@ -39,7 +39,6 @@ namespace ReflexVR.Example
             GameObject cube = Kit.Make("Cube", holder.transform, typeof(BoxCollider), typeof(MeshFilter), typeof(MeshRenderer), typeof(AudioSource), typeof(AudioSource), typeof(ParticleSystem), typeof(CubeInformations));
             cube.GetComponent<BoxCollider>().isTrigger = true;
             cube.GetComponent<MeshRenderer>().sharedMaterial = deactivated;
-            foreach (AudioSource a in cube.GetComponents<AudioSource>()) a.playOnAwake = false;
             cube.GetComponents<AudioSource>()[0].clip = new AudioClip { name = "Activation" };
             cube.GetComponents<AudioSource>()[1].clip = new AudioClip { name = "Touche" };
             TextMeshPro word = Kit.Add<TextMeshPro>("Text", cube.transform);

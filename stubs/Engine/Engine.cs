@@ -15,13 +15,19 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal static readonly List<KeyValuePair<float, Action>> invokes = new List<KeyValuePair<float, Action>>();
         internal static bool building;
 
-        internal static IEnumerable<MonoBehaviour> Live()
+        // The live scripts now; a caller going through them checks each again before calling it,
+        // as an earlier call may have disabled, deactivated or destroyed it.
+        internal static List<MonoBehaviour> Live()
         {
-            return objects.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>()
-                .Where(b => !b.destroyed && b.enabled && b.go.activeInHierarchy);
+            return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(IsLive).ToList();
+        }
+        internal static bool IsLive(MonoBehaviour b) { return !b.destroyed && b.isActiveAndEnabled; }
+
+        static void Each(string method, bool startedOnly)
+        {
+            foreach (MonoBehaviour b in Live()) if (IsLive(b) && (b.started || !startedOnly)) Call(b, method);
         }
 
         internal static MethodInfo FindMethod(Type t, string name, object arg = null)
@@ -114,12 +120,6 @@ namespace UnityEngine
         internal static Object Clone(Object original, Transform parent)
         {
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                Object copy = (Object)CopyFields(original, Activator.CreateInstance(original.GetType(), true), null);
-                copy.name = original.name;
-                return copy;
-            }
             Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             bool wasBuilding = building;
             building = true;
@@ -203,14 +203,13 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.Advance();
-            foreach (MonoBehaviour b in Live().ToList()) if (!b.started && b.awoken && !b.destroyed) { b.started = true; Call(b, "Start"); }
-            foreach (MonoBehaviour b in Live().ToList()) Call(b, "FixedUpdate");
+            foreach (MonoBehaviour b in Live()) if (!b.started && b.awoken && IsLive(b)) { b.started = true; Call(b, "Start"); }
+            Each("FixedUpdate", false);
             Physics.Step();
-            foreach (MonoBehaviour b in Live().ToList()) if (b.started) Call(b, "Update");
-            foreach (KeyValuePair<float, Action> i in invokes.ToList()) if (Time.time >= i.Key) { invokes.Remove(i); i.Value(); }
+            Each("Update", true);
             foreach (Coroutine c in coroutines.ToList()) if (c.Ready && c.owner && c.owner.go.activeInHierarchy) c.Step();
             coroutines.RemoveAll(c => c.done);
-            foreach (MonoBehaviour b in Live().ToList()) if (b.started) Call(b, "LateUpdate");
+            Each("LateUpdate", true);
             Input.EndFrame();
             EndOfFrame();
         }

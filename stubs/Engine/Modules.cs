@@ -17,7 +17,7 @@ namespace UnityEngine
     }
     public class BoxCollider : Collider { }
     public class SphereCollider : Collider { }
-    public class Rigidbody : Component { public bool isKinematic, useGravity; }
+    public class Rigidbody : Component { public bool isKinematic; }
 
     public class Collision
     {
@@ -66,16 +66,13 @@ namespace UnityEngine
 
     public class Texture : Object { }
     public class Sprite : Object { }
-    public class Shader : Object { }
     public class AudioClip : Object { }
 
     public class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
         public Material() { }
-        public Material(Material source) { name = source.name; color = source.color; mainTexture = source.mainTexture; }
-        public Material(Shader shader) { }
+        public Material(Material source) { name = source.name; color = source.color; }
     }
 
     public class Mesh : Object
@@ -84,7 +81,7 @@ namespace UnityEngine
         public int[] triangles = new int[0];
         public Vector2[] uv = new Vector2[0];
     }
-    public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
+    public class MeshFilter : Component { public Mesh mesh; }
 
     public class Renderer : Component
     {
@@ -118,20 +115,16 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float pitch = 1f, volume = 1f;
-        public bool loop, playOnAwake;
-        public bool isPlaying { get; private set; }
-        public int playCount;
-        public void Play() { isPlaying = true; playCount++; }
-        public void Stop() { isPlaying = false; }
+        public float pitch = 1f;
+        // No sound on these machines.
+        public void Play() { }
     }
 
     public class ParticleSystem : Component
     {
         internal Color startColor = Color.white;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        // Nothing is drawn on these machines.
+        public void Play() { }
         public MainModule main { get { return new MainModule(this); } }
         public struct MainModule
         {

@@ -17,12 +17,8 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public Coroutine StartCoroutine(string method) { return StartCoroutine((IEnumerator)GetType().GetMethod(method, Engine.Flags, null, Type.EmptyTypes, null).Invoke(this, null)); }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.coroutines) if (c.owner == this && c.Root == routine) c.done = true; }
         public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-
-        public void Invoke(string method, float delay) { Engine.invokes.Add(new KeyValuePair<float, Action>(Time.time + delay, () => Engine.Call(this, method))); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

@@ -17,7 +17,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in Engine.objects.ToList()) Engine.DestroyNow(g);
             Engine.coroutines.Clear();
-            Engine.invokes.Clear();
             Time.Reset();
             Random.InitState(0);
             Input.down.Clear();
@@ -88,7 +87,6 @@ namespace UnityEngine
         static bool cancelled;
         // A folder named Data in the current directory, as the player's data folder beside its executable.
         public static string dataPath { get { return Path.Combine(Directory.GetCurrentDirectory(), "Data").Replace('\\', '/'); } }
-        public static bool isPlaying { get { return true; } }
         public static void Quit() { quitting = true; }
         public static void CancelQuit() { cancelled = true; }
 
@@ -126,11 +124,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
     public interface ISerializationCallbackReceiver
     {
         void OnBeforeSerialize();

@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
         public static bool operator ==(Scene a, Scene b) { return a.name == b.name; }
         public static bool operator !=(Scene a, Scene b) { return !(a == b); }
         public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -46,7 +45,7 @@ namespace UnityEngine.SceneManagement
             int index = pending.Value;
             pending = null;
             foreach (GameObject g in Engine.objects.ToList()) if (g.transform.parent == null && !g.keptOnLoad) Engine.DestroyNow(g);
-            active = new Scene { name = scenes[index].Key, buildIndex = index };
+            active = new Scene { name = scenes[index].Key };
             Engine.Build(scenes[index].Value);
         }
     }

@@ -90,8 +90,6 @@ namespace UnityEngine
 
         public void LookAt(Transform target) { LookAt(target.position); }
         public void LookAt(Vector3 target) { if ((target - position).sqrMagnitude > 1E-10f) rotation = Quaternion.LookRotation(target - position, Vector3.up); }
-        public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
-        public void Rotate(Vector3 e) { Rotate(e.x, e.y, e.z); }
     }
 
     public class RectTransform : Transform { }
