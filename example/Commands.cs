@@ -227,10 +227,9 @@ namespace ReflexVR.Example
 
         static void SetMember(object target, string name, string value)
         {
-            Type t = target.GetType();
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            FieldInfo f = Kit.Field(target.GetType(), name);
             if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
-            PropertyInfo p = t.GetProperty(name);
+            PropertyInfo p = target.GetType().GetProperty(name);
             if (p == null) throw new ArgumentException("no field " + name);
             p.SetValue(target, Convert(value, p.PropertyType));
         }
@@ -240,7 +239,7 @@ namespace ReflexVR.Example
             string[] cf = componentField.Split('.');
             object target = Component(go, cf[0]);
             Type t = target.GetType();
-            object v = t.GetField(cf[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(target) ?? t.GetProperty(cf[1])?.GetValue(target);
+            object v = Kit.Field(t, cf[1])?.GetValue(target) ?? t.GetProperty(cf[1])?.GetValue(target);
             return Format(v);
         }
 

@@ -193,10 +193,10 @@ namespace ReflexVR.Example
 
             // Two sliders' values written beside them.
             UIInterface shown = Kit.Add<UIInterface>("UIInterface", canvas);
-            SetPrivate(shown, "m_slider_size", ui.SliderBlock_BalloonsSize.slider);
-            SetPrivate(shown, "m_text_size", Kit.Label("Text_Size", shown.transform));
-            SetPrivate(shown, "m_slider_length", wall.Slider_ArrowLength.slider);
-            SetPrivate(shown, "m_text_length", Kit.Label("Text_Length", shown.transform));
+            Kit.SetField(shown, "m_slider_size", ui.SliderBlock_BalloonsSize.slider);
+            Kit.SetField(shown, "m_text_size", Kit.Label("Text_Size", shown.transform));
+            Kit.SetField(shown, "m_slider_length", wall.Slider_ArrowLength.slider);
+            Kit.SetField(shown, "m_text_length", Kit.Label("Text_Length", shown.transform));
 
             // --autostart [seconds]: the countdown canvas, then the play button.
             PatientManager_AutoStart_Exercice auto = Kit.Add<PatientManager_AutoStart_Exercice>("PatientManager_AutoStart_Exercice");
@@ -272,11 +272,6 @@ namespace ReflexVR.Example
             Transform row = Kit.Make(name, panel).transform;
             Kit.Label("Label", row, name);
             return Kit.Label("Value", row);
-        }
-
-        static void SetPrivate(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
 
         static CommunicationModule Module(NewUIManager ui, NewWallManager wall)

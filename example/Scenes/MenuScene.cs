@@ -73,9 +73,9 @@ namespace ReflexVR.Example
                 panels.Add(panel.gameObject);
                 starts.Add(Kit.Button("StartButton", panel, () => menu.StartButton(scene), "Lancer"));
             }
-            SetSerialized(menu, "menus", names);
-            SetSerialized(menu, "menus_buttons", buttons);
-            SetSerialized(menu, "menus_panels", panels);
+            Kit.SetField(menu, "menus", names);
+            Kit.SetField(menu, "menus_buttons", buttons);
+            Kit.SetField(menu, "menus_panels", panels);
 
             // --gpv3: the image covers the menu and the start buttons are clicked.
             PatientManager_AutoStart_Menu autoStart = Kit.Add<PatientManager_AutoStart_Menu>("AutoStart", canvas);
@@ -184,12 +184,6 @@ namespace ReflexVR.Example
             block.suffixe = suffix;
             block.coefValue = coef;
             return block;
-        }
-
-        // A private [SerializeField], as the scene file holds it.
-        static void SetSerialized(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 }

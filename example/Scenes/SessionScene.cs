@@ -57,15 +57,15 @@ namespace ReflexVR.Example
             reset.m_dyn_height = true;
             reset.m_Y_floor = 1.6f;
             reset.m_Y_forced = 1.6f;
-            Serialized(reset, "m_steamVR_render", eye.GetComponent<SteamVR_Render>());
+            Kit.SetField(reset, "m_steamVR_render", eye.GetComponent<SteamVR_Render>());
 
             // Controllers, held away from the wall; `touch` brings one onto a cube
             ControllerManagerHTC left = Controller("Controller (left)", -0.25f);
             ControllerManagerHTC right = Controller("Controller (right)", 0.25f);
-            Serialized(left, "m_controller_2", right);
-            Serialized(right, "m_controller_2", left);
-            Serialized(left, "m_recenter", reset);
-            Serialized(right, "m_recenter", reset);
+            Kit.SetField(left, "m_controller_2", right);
+            Kit.SetField(right, "m_controller_2", left);
+            Kit.SetField(left, "m_recenter", reset);
+            Kit.SetField(right, "m_recenter", reset);
 
             // Floor: a cube below it lowers the vertical spacing
             GameObject plane = Kit.Make("Plane", null, typeof(MeshFilter), typeof(MeshRenderer), typeof(BoxCollider));
@@ -237,17 +237,6 @@ namespace ReflexVR.Example
             p.LocalFSM = fsm;
             p.FSMStringName = variable;
             p.ParamType = type;
-        }
-
-        // A private [SerializeField] field, as the scene file sets it.
-        static void Serialized(object target, string field, object value)
-        {
-            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new System.ArgumentException("no field " + field);
         }
     }
 }

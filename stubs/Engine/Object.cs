@@ -50,7 +50,7 @@ namespace UnityEngine
         internal bool activeSelfValue = true, keptOnLoad;
         public string tag = "Untagged";
         public int layer;
-        public Transform transform { get; private set; }
+        public Transform transform { get; }
         public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
@@ -78,15 +78,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type t)
         {
-            if (typeof(RectTransform) == t && !(transform is RectTransform))
-            {
-                RectTransform rt = new RectTransform();
-                rt.CopyFrom(transform);
-                components[components.IndexOf(transform)] = rt;
-                rt.go = this;
-                transform = rt;
-                return rt;
-            }
             Component c = (Component)Activator.CreateInstance(t, true);
             Attach(c);
             if (activeInHierarchy && !Engine.building) Engine.Wake(c);

@@ -13,15 +13,6 @@ namespace UnityEngine
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
 
-        internal void CopyFrom(Transform t)
-        {
-            localPosition = t.localPosition; localRotation = t.localRotation; localScale = t.localScale;
-            _parent = t._parent;
-            if (_parent != null) _parent.children[_parent.children.IndexOf(t)] = this;
-            children.AddRange(t.children);
-            foreach (Transform c in children) c._parent = this;
-        }
-
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
         public int childCount { get { return children.Count; } }
