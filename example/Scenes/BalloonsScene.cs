@@ -123,20 +123,20 @@ namespace ReflexVR.Example
             }
             ui.GhostDropdown_Choice = Kit.Dropdown("GhostDropdown_Choice", settings, null, "One hand", "Both hands", "Separated hands");
 
-            ui.SliderBlock_AngleHorizontal = Block("SliderBlock_AngleHorizontal", settings, "Horizontal angle", 10, 180, 90, true, "0", "°");
-            ui.SliderBlock_AngleVertical = Block("SliderBlock_AngleVertical", settings, "Vertical size", 0.2f, 1.5f, 0.6f, false, "0.00", " m");
-            ui.SliderBlock_WallHeight = Block("SliderBlock_WallHeight", settings, "Wall height", 0.5f, 2.5f, 1.2f, false, "0.00", " m");
-            ui.SliderBlock_WallDistance = Block("SliderBlock_WallDistance", settings, "Distance", 0.3f, 1.5f, 0.6f, false, "0.00", " m");
-            ui.SliderBlock_BalloonsSize = Block("SliderBlock_BalloonsSize", settings, "Balloon size", 50, 200, 100, true, "0", " %");
-            ui.SliderBlock_PauseDuration = Block("SliderBlock_PauseDuration", settings, "Time between balloons", 0.1f, 5, 1, false, "0.0", " s");
-            ui.SliderBlock_DisplayDuration = Block("SliderBlock_DisplayDuration", settings, "Balloon duration", 0.5f, 10, 3, false, "0.0", " s");
-            ui.SliderBlock_TrapPercentage = Block("SliderBlock_TrapPercentage", settings, "Traps", 0, 100, 20, true, "0", " %");
-            ui.SliderBlock_DeltaAngle = Block("SliderBlock_DeltaAngle", settings, "Horizontal offset", -90, 90, 0, false, "0", "°");
+            ui.SliderBlock_AngleHorizontal = Kit.Block("SliderBlock_AngleHorizontal", settings, "Horizontal angle", 10, 180, 90, true, "0", "°");
+            ui.SliderBlock_AngleVertical = Kit.Block("SliderBlock_AngleVertical", settings, "Vertical size", 0.2f, 1.5f, 0.6f, false, "0.00", " m");
+            ui.SliderBlock_WallHeight = Kit.Block("SliderBlock_WallHeight", settings, "Wall height", 0.5f, 2.5f, 1.2f, false, "0.00", " m");
+            ui.SliderBlock_WallDistance = Kit.Block("SliderBlock_WallDistance", settings, "Distance", 0.3f, 1.5f, 0.6f, false, "0.00", " m");
+            ui.SliderBlock_BalloonsSize = Kit.Block("SliderBlock_BalloonsSize", settings, "Balloon size", 50, 200, 100, true, "0", " %");
+            ui.SliderBlock_PauseDuration = Kit.Block("SliderBlock_PauseDuration", settings, "Time between balloons", 0.1f, 5, 1, false, "0.0", " s");
+            ui.SliderBlock_DisplayDuration = Kit.Block("SliderBlock_DisplayDuration", settings, "Balloon duration", 0.5f, 10, 3, false, "0.0", " s");
+            ui.SliderBlock_TrapPercentage = Kit.Block("SliderBlock_TrapPercentage", settings, "Traps", 0, 100, 20, true, "0", " %");
+            ui.SliderBlock_DeltaAngle = Kit.Block("SliderBlock_DeltaAngle", settings, "Horizontal offset", -90, 90, 0, false, "0", "°");
             // The offset stays within the wall's horizontal angle either way.
             ui.SliderBlock_DeltaAngle.valueMin = ui.SliderBlock_DeltaAngle.valueMax = ui.SliderBlock_AngleHorizontal.slider;
             ui.SliderBlock_DeltaAngle.coefValueMin = -1;
-            wall.Slider_ArrowLength = Block("SliderBlock_ArrowLength", settings, "Stick length", 0, 100, 70, true, "0", " %");
-            wall.Slider_ArrowInclinaison = Block("SliderBlock_ArrowInclinaison", settings, "Stick tilt", 0, 90, 0, true, "0", "°");
+            wall.Slider_ArrowLength = Kit.Block("SliderBlock_ArrowLength", settings, "Stick length", 0, 100, 70, true, "0", " %");
+            wall.Slider_ArrowInclinaison = Kit.Block("SliderBlock_ArrowInclinaison", settings, "Stick tilt", 0, 90, 0, true, "0", "°");
             ui.Toggle_EnableTraps = Kit.Toggle("Toggle_EnableTraps", settings, false);
             ui.Toggle_FlatWall = Kit.Toggle("Toggle_FlatWall", settings, false);
             ui.Toggle_AdvancedSettings = Kit.Toggle("Toggle_AdvancedSettings", settings, false);
@@ -161,8 +161,8 @@ namespace ReflexVR.Example
             // Separated hands: each hand's border and the inverted hands.
             GameObject separated = Kit.Make("Panel_SeparatedHandsSettings", settings);
             ui.Panel_SeparatedHandsSettings = separated;
-            ui.SliderBlock_DeltaLeftHand = Block("SliderBlock_DeltaLeftHand", separated.transform, "Left hand border", -45, 45, 0, true, "0", "°");
-            ui.SliderBlock_DeltaRightHand = Block("SliderBlock_DeltaRightHand", separated.transform, "Right hand border", -45, 45, 0, true, "0", "°");
+            ui.SliderBlock_DeltaLeftHand = Kit.Block("SliderBlock_DeltaLeftHand", separated.transform, "Left hand border", -45, 45, 0, true, "0", "°");
+            ui.SliderBlock_DeltaRightHand = Kit.Block("SliderBlock_DeltaRightHand", separated.transform, "Right hand border", -45, 45, 0, true, "0", "°");
             ui.invertedHands = wall.Toggle_InvertedHands = Kit.Toggle("Toggle_InvertedHands", separated.transform, false);
 
             // Locked while the session runs.
@@ -253,19 +253,6 @@ namespace ReflexVR.Example
             return t.transform;
         }
 
-        // A slider with its label and the value it shows (prefix + value × coef + suffix).
-        static SliderBlock Block(string name, Transform parent, string label, float min, float max, float value, bool whole, string format, string suffix)
-        {
-            SliderBlock b = Kit.Add<SliderBlock>(name, parent);
-            Kit.Label("Label", b.transform, label);
-            b.slider = Kit.Slider("Slider", b.transform, min, max, value, whole);
-            Kit.Add<Image>("Fill", b.slider.transform);
-            b.value = Kit.Label("Value", b.transform);
-            b.format = format;
-            b.suffixe = suffix;
-            return b;
-        }
-
         // A result row: its Value is hidden with the row (the time remaining without a limit).
         static Text Result(Transform panel, string name)
         {
@@ -277,7 +264,7 @@ namespace ReflexVR.Example
         static CommunicationModule Module(NewUIManager ui, NewWallManager wall)
         {
             CommunicationModule m = new CommunicationModule { Name = "Balloons" };
-            Ui(m, "Mode de jeu", "Game mode", ParameterUIComponentType.DROPDOWN, ui.GhostDropdown_Choice);
+            Kit.Ui(m, "Mode de jeu", "Game mode", ParameterUIComponentType.DROPDOWN, ui.GhostDropdown_Choice);
             Block(m, "Angle horizontal", "Horizontal angle", ParameterStatusType.SPECIAL_SLIDERBLOCK_Value, ui.SliderBlock_AngleHorizontal, "°");
             Block(m, "Hauteur du mur", "Wall vertical size", ParameterStatusType.SPECIAL_SLIDERBLOCK_Value, ui.SliderBlock_AngleVertical, "m");
             Block(m, "Hauteur", "Wall height", ParameterStatusType.SPECIAL_SLIDERBLOCK_Value, ui.SliderBlock_WallHeight, "m");
@@ -290,44 +277,28 @@ namespace ReflexVR.Example
             Block(m, "Limite main gauche", "Left hand border", ParameterStatusType.SPECIAL_SLIDERBLOCK_Value, ui.SliderBlock_DeltaLeftHand, "°");
             Block(m, "Limite main droite", "Right hand border", ParameterStatusType.SPECIAL_SLIDERBLOCK_Value, ui.SliderBlock_DeltaRightHand, "°");
             Block(m, "Longueur du bâton", "Stick length", ParameterStatusType.SPECIAL_SLIDERBLOCK_Percentage, wall.Slider_ArrowLength, "%");
-            Ui(m, "Inclinaison du bâton", "Stick tilt", ParameterUIComponentType.SLIDER, wall.Slider_ArrowInclinaison.slider, "°");
-            Ui(m, "Pièges", "Traps", ParameterUIComponentType.TOGGLE, ui.Toggle_EnableTraps);
-            Ui(m, "Mur plat", "Flat wall", ParameterUIComponentType.TOGGLE, ui.Toggle_FlatWall);
-            Ui(m, "Réglages avancés", "Advanced settings", ParameterUIComponentType.TOGGLE, ui.Toggle_AdvancedSettings);
-            Ui(m, "Mains inversées", "Inverted hands", ParameterUIComponentType.TOGGLE, ui.invertedHands);
-            Ui(m, "Nombre de colonnes", "Columns", ParameterUIComponentType.INPUTFIELD, ui.InputField_Columns);
-            Ui(m, "Nombre de lignes", "Rows", ParameterUIComponentType.INPUTFIELD, ui.InputField_Raws);
-            Ui(m, "Matériau du mur", "Wall material", ParameterUIComponentType.DROPDOWN, ui.DropdownBlock_WallMaterial.dropdown);
-            Ui(m, "Temps", "Time", ParameterUIComponentType.TEXT, ui.Result_Time, "s");
-            Ui(m, "Score", "Score", ParameterUIComponentType.TEXT, ui.Result_Score, "%");
-            Ui(m, "Ballons touchés", "Balloons touched", ParameterUIComponentType.TEXT, ui.Result_Touched);
-            Ui(m, "Erreurs", "Errors", ParameterUIComponentType.TEXT, ui.Result_Error);
-            Ui(m, "Ballons manqués", "Balloons missed", ParameterUIComponentType.TEXT, ui.Result_Fail);
-            Ui(m, "Dernier temps de réaction", "Last reaction time", ParameterUIComponentType.TEXT, ui.Result_Reaction, "s");
-            Ui(m, "Temps de réaction moyen", "Average reaction time", ParameterUIComponentType.TEXT, ui.Result_ReactionAverage, "s");
-            Param(m, "Commentaire", "Comment", ParameterStatusType.GLOBAL_FSM, "string").FSMStringName = "Commentaire";
+            Kit.Ui(m, "Inclinaison du bâton", "Stick tilt", ParameterUIComponentType.SLIDER, wall.Slider_ArrowInclinaison.slider, "°");
+            Kit.Ui(m, "Pièges", "Traps", ParameterUIComponentType.TOGGLE, ui.Toggle_EnableTraps);
+            Kit.Ui(m, "Mur plat", "Flat wall", ParameterUIComponentType.TOGGLE, ui.Toggle_FlatWall);
+            Kit.Ui(m, "Réglages avancés", "Advanced settings", ParameterUIComponentType.TOGGLE, ui.Toggle_AdvancedSettings);
+            Kit.Ui(m, "Mains inversées", "Inverted hands", ParameterUIComponentType.TOGGLE, ui.invertedHands);
+            Kit.Ui(m, "Nombre de colonnes", "Columns", ParameterUIComponentType.INPUTFIELD, ui.InputField_Columns);
+            Kit.Ui(m, "Nombre de lignes", "Rows", ParameterUIComponentType.INPUTFIELD, ui.InputField_Raws);
+            Kit.Ui(m, "Matériau du mur", "Wall material", ParameterUIComponentType.DROPDOWN, ui.DropdownBlock_WallMaterial.dropdown);
+            Kit.Ui(m, "Temps", "Time", ParameterUIComponentType.TEXT, ui.Result_Time, "s");
+            Kit.Ui(m, "Score", "Score", ParameterUIComponentType.TEXT, ui.Result_Score, "%");
+            Kit.Ui(m, "Ballons touchés", "Balloons touched", ParameterUIComponentType.TEXT, ui.Result_Touched);
+            Kit.Ui(m, "Erreurs", "Errors", ParameterUIComponentType.TEXT, ui.Result_Error);
+            Kit.Ui(m, "Ballons manqués", "Balloons missed", ParameterUIComponentType.TEXT, ui.Result_Fail);
+            Kit.Ui(m, "Dernier temps de réaction", "Last reaction time", ParameterUIComponentType.TEXT, ui.Result_Reaction, "s");
+            Kit.Ui(m, "Temps de réaction moyen", "Average reaction time", ParameterUIComponentType.TEXT, ui.Result_ReactionAverage, "s");
+            Kit.Param(m, "Commentaire", "Comment", ParameterStatusType.GLOBAL_FSM, "string").FSMStringName = "Commentaire";
             return m;
-        }
-
-        static CommunicationParameter Param(CommunicationModule m, string french, string english, ParameterStatusType status, string type, string suffix = "")
-        {
-            CommunicationParameter p = new CommunicationParameter { Visibility = true, ParamType = type, Suffix = suffix, StatusType = status };
-            p.Name.Add("French", french);
-            p.Name.Add("English", english);
-            m.Parameters[english] = p;
-            return p;
-        }
-
-        static void Ui(CommunicationModule m, string french, string english, ParameterUIComponentType kind, Component control, string suffix = "")
-        {
-            CommunicationParameter p = Param(m, french, english, ParameterStatusType.UI_COMPONENT, kind.ToString().ToLowerInvariant(), suffix);
-            p.UIType = kind;
-            p.UIComponents[(int)kind] = control;
         }
 
         static void Block(CommunicationModule m, string french, string english, ParameterStatusType status, SliderBlock block, string suffix)
         {
-            Param(m, french, english, status, "slider", suffix).Special = block;
+            Kit.Param(m, french, english, status, "slider", suffix).Special = block;
         }
     }
 }

@@ -116,11 +116,11 @@ namespace ReflexVR.Example
             ui.Toggle_ModeSeparatedHand = Kit.Toggle("ModeSeparatedHand", modes.transform, false, on => ui.ChangeMode(2));
             foreach (Toggle t in new[] { ui.Toggle_ModeOneHand, ui.Toggle_ModeBothHand, ui.Toggle_ModeSeparatedHand }) t.group = modes;
 
-            ui.SliderBlock_AngleHorizontal = Block("AngleHorizontal", settings, 30, 180, 90, true, "0", "°");
-            ui.SliderBlock_AngleVertical = Block("AngleVertical", settings, 0.2f, 1.5f, 0.6f, false, "0.00", " m");
-            ui.SliderBlock_WallHeight = Block("WallHeight", settings, 0.5f, 2f, 1.2f, false, "0.00", " m");
-            ui.SliderBlock_WallDistance = Block("WallDistance", settings, 0.3f, 1.5f, 0.6f, false, "0.00", " m");
-            ui.SliderBlock_BalloonsSize = Block("BalloonsSize", settings, 50, 200, 100, true, "0", " %");
+            ui.SliderBlock_AngleHorizontal = Kit.Block("AngleHorizontal", settings, "AngleHorizontal", 30, 180, 90, true, "0", "°");
+            ui.SliderBlock_AngleVertical = Kit.Block("AngleVertical", settings, "AngleVertical", 0.2f, 1.5f, 0.6f, false, "0.00", " m");
+            ui.SliderBlock_WallHeight = Kit.Block("WallHeight", settings, "WallHeight", 0.5f, 2f, 1.2f, false, "0.00", " m");
+            ui.SliderBlock_WallDistance = Kit.Block("WallDistance", settings, "WallDistance", 0.3f, 1.5f, 0.6f, false, "0.00", " m");
+            ui.SliderBlock_BalloonsSize = Kit.Block("BalloonsSize", settings, "BalloonsSize", 50, 200, 100, true, "0", " %");
             ui.Toggle_EnableTraps = Kit.Toggle("EnableTraps", settings, false);
 
             ui.Toggle_AdvancedSettings = Kit.Toggle("AdvancedSettings", settings, false);
@@ -132,16 +132,16 @@ namespace ReflexVR.Example
             ui.advancedSettings_Texts = new[] { columnsLabel, rawsLabel };
             ui.advancedSettings_FillImage = new Image[0];
 
-            ui.SliderBlock_PauseDuration = Block("PauseDuration", settings, 0.1f, 5f, 1f, false, "0.0", " s");
-            ui.SliderBlock_DisplayDuration = Block("DisplayDuration", settings, 0.5f, 10f, 3f, false, "0.0", " s");
-            ui.SliderBlock_TrapPercentage = Block("TrapPercentage", settings, 0, 100, 20, true, "0", " %");
+            ui.SliderBlock_PauseDuration = Kit.Block("PauseDuration", settings, "PauseDuration", 0.1f, 5f, 1f, false, "0.0", " s");
+            ui.SliderBlock_DisplayDuration = Kit.Block("DisplayDuration", settings, "DisplayDuration", 0.5f, 10f, 3f, false, "0.0", " s");
+            ui.SliderBlock_TrapPercentage = Kit.Block("TrapPercentage", settings, "TrapPercentage", 0, 100, 20, true, "0", " %");
             ui.Toggle_FlatWall = Kit.Toggle("FlatWall", settings, false);
-            ui.SliderBlock_DeltaAngle = Block("DeltaAngle", settings, -90, 90, 0, true, "0", "°");
+            ui.SliderBlock_DeltaAngle = Kit.Block("DeltaAngle", settings, "DeltaAngle", -90, 90, 0, true, "0", "°");
 
             GameObject separated = Kit.Make("SeparatedHandsSettings", settings);
             ui.Panel_SeparatedHandsSettings = separated;
-            ui.SliderBlock_DeltaLeftHand = Block("DeltaLeftHand", separated.transform, -45, 45, 0, true, "0", "°");
-            ui.SliderBlock_DeltaRightHand = Block("DeltaRightHand", separated.transform, -45, 45, 0, true, "0", "°");
+            ui.SliderBlock_DeltaLeftHand = Kit.Block("DeltaLeftHand", separated.transform, "DeltaLeftHand", -45, 45, 0, true, "0", "°");
+            ui.SliderBlock_DeltaRightHand = Kit.Block("DeltaRightHand", separated.transform, "DeltaRightHand", -45, 45, 0, true, "0", "°");
 
             ui.InputField_SessionDuration = Kit.Field("SessionDuration", settings, "120");
             DropdownBlock_Sprites material = Kit.Add<DropdownBlock_Sprites>("WallMaterial", settings);
@@ -153,8 +153,8 @@ namespace ReflexVR.Example
             GameObject trackerSettings = Kit.Make("TrackerSettings", settings);
             wall.Toggle_InvertedHands = Kit.Toggle("InvertedHands", trackerSettings.transform, false);
             GameObject arrowSettings = Kit.Make("ArrowSettings", settings);
-            wall.Slider_ArrowLength = Block("ArrowLength", arrowSettings.transform, 0, 100, 70, true, "0", " %");
-            wall.Slider_ArrowInclinaison = Block("ArrowInclinaison", arrowSettings.transform, 0, 90, 0, true, "0", "°");
+            wall.Slider_ArrowLength = Kit.Block("ArrowLength", arrowSettings.transform, "ArrowLength", 0, 100, 70, true, "0", " %");
+            wall.Slider_ArrowInclinaison = Kit.Block("ArrowInclinaison", arrowSettings.transform, "ArrowInclinaison", 0, 90, 0, true, "0", "°");
             ui.trakerSettings = new[] { trackerSettings };
             ui.noTrakerSettings = new[] { arrowSettings };
         }
@@ -172,18 +172,6 @@ namespace ReflexVR.Example
             balloon.balloonStateChangeClip = Resources.Load<AudioClip>("Sounds/StateChange");
             balloon.explosion = Kit.Add<ParticleSystem>("Explosion", go.transform);
             return go;
-        }
-
-        // A SliderBlock: child "Slider" and child "Value" (its label).
-        static SliderBlock Block(string name, Transform parent, float min, float max, float value, bool whole, string format, string suffix, float coef = 1f)
-        {
-            SliderBlock block = Kit.Add<SliderBlock>(name, parent);
-            block.slider = Kit.Slider("Slider", block.transform, min, max, value, whole);
-            block.value = Kit.Label("Value", block.transform);
-            block.format = format;
-            block.suffixe = suffix;
-            block.coefValue = coef;
-            return block;
         }
     }
 }

@@ -103,23 +103,23 @@ namespace ReflexVR.Example
             // Panels
             Transform canvas = Kit.Make("CanvasUI").transform;
             Transform wall = Kit.Make("WallConfigurationPanel", canvas).transform;
-            Slider size = Kit.Slider("Slider", Row("SizeMultiplier", wall), 0.1f, 2f, 1f, false, v => grid.RegenerateWall());
-            Kit.Slider("Slider", Row("WallLength", wall), 10f, 180f, 90f);
-            Kit.Toggle("Toggle", Row("FlatWall", wall), false);
-            Slider distance = Kit.Slider("Slider", Row("WallDistance", wall), 0.3f, 1.5f, 0.6f, false, v => grid.RegenerateWall());
-            Kit.TmpLabel("Timer", Row("SessionTime", wall), "0");
-            Transform interval = Row("Intervalle", wall, false);
+            Slider size = Kit.Slider("Slider", Kit.Row("SizeMultiplier", wall), 0.1f, 2f, 1f, false, v => grid.RegenerateWall());
+            Kit.Slider("Slider", Kit.Row("WallLength", wall), 10f, 180f, 90f);
+            Kit.Toggle("Toggle", Kit.Row("FlatWall", wall), false);
+            Slider distance = Kit.Slider("Slider", Kit.Row("WallDistance", wall), 0.3f, 1.5f, 0.6f, false, v => grid.RegenerateWall());
+            Kit.TmpLabel("Timer", Kit.Row("SessionTime", wall), "0");
+            Transform interval = Kit.Row("Intervalle", wall, false);
             Kit.Field("InputField", interval, "2.5", colors.AssignTextDelay).onValueChanged.AddListener(colors.AssignTextDelay);
-            Transform textInterval = Row("TextIntervalle", wall, false);
+            Transform textInterval = Kit.Row("TextIntervalle", wall, false);
             Kit.Field("InputField", textInterval, "2.5", colors.AssignTextDelay).onValueChanged.AddListener(colors.AssignTextDelay);
-            Kit.Toggle("Toggle", Row("CubeTrap", wall), false, utils.ChangeTrap);
-            Slider height = Kit.Slider("Slider", Row("WallHauteur", wall), 0.5f, 2f, 1.2f, false, v => grid.RegenerateWall());
-            Slider spacing = Kit.Slider("Slider", Row("WallEspacement", wall), 0.1f, 0.5f, 0.25f, false, v => grid.RegenerateWall());
-            Kit.Field("InputField", Row("BlocksTimer", wall), "5", colors.AssignBlocksTimer).onValueChanged.AddListener(colors.AssignBlocksTimer);
-            Transform matrix = Row("CubeMatrix", wall, false);
+            Kit.Toggle("Toggle", Kit.Row("CubeTrap", wall), false, utils.ChangeTrap);
+            Slider height = Kit.Slider("Slider", Kit.Row("WallHauteur", wall), 0.5f, 2f, 1.2f, false, v => grid.RegenerateWall());
+            Slider spacing = Kit.Slider("Slider", Kit.Row("WallEspacement", wall), 0.1f, 0.5f, 0.25f, false, v => grid.RegenerateWall());
+            Kit.Field("InputField", Kit.Row("BlocksTimer", wall), "5", colors.AssignBlocksTimer).onValueChanged.AddListener(colors.AssignBlocksTimer);
+            Transform matrix = Kit.Row("CubeMatrix", wall, false);
             Kit.Add<TMP_InputField>("XField", matrix).text = "5";
             Kit.Add<TMP_InputField>("YField", matrix).text = "3";
-            Kit.Add<TMP_InputField>("Field", Row("Ottavia", wall, false)).text = "4";
+            Kit.Add<TMP_InputField>("Field", Kit.Row("Ottavia", wall, false)).text = "4";
 
             Transform colorPanel = Kit.Make("SessionConfigurationPanel_Color", canvas).transform;
             Button colorButton = Kit.Button("Button", colorPanel, colors.SetCubeBehaviourMode);
@@ -129,11 +129,11 @@ namespace ReflexVR.Example
             Transform sequencePanel = Kit.Make("SessionConfigurationPanel_Sequence", canvas).transform;
             Button sequenceButton = Kit.Button("Button", sequencePanel, utils.StartPlaySequenceFromButton);
             Kit.TmpLabel("Text", sequenceButton.transform, StartLabel);
-            TMP_Dropdown presets = Kit.Add<TMP_Dropdown>("Dropdown", Row("SequenceChoice", sequencePanel));
+            TMP_Dropdown presets = Kit.Add<TMP_Dropdown>("Dropdown", Kit.Row("SequenceChoice", sequencePanel));
             presets.AddOptions(new List<string> { "Au clair de la lune", "Gamme de do" });
             presets.onValueChanged.AddListener(utils.ChangingPresetSequence);
-            Kit.Slider("Slider", Row("SequenceSpeed", sequencePanel), 0.25f, 3f, 1f);
-            Slider vertical = Kit.Slider("Slider", Row("VerticalSpacing", sequencePanel), 0f, 0.5f, 0.15f, false, v => grid.RegenerateWall());
+            Kit.Slider("Slider", Kit.Row("SequenceSpeed", sequencePanel), 0.25f, 3f, 1f);
+            Slider vertical = Kit.Slider("Slider", Kit.Row("VerticalSpacing", sequencePanel), 0f, 0.5f, 0.15f, false, v => grid.RegenerateWall());
 
             GameObject pressPanel = Kit.Make("PressColorPanel", canvas, typeof(Image));
             pressPanel.GetComponent<Image>().color = new Color(1f, 1f, 1f, 0f);
@@ -158,23 +158,23 @@ namespace ReflexVR.Example
             GameObject link = Kit.Make("CommunicationManagerHandler", null, typeof(CommunicationManagerHandler));
             if (FsmVariables.GlobalVariables.FindVariable("YPos") == null) FsmVariables.GlobalVariables.AddVariable(new FsmFloat("YPos"));
             CommunicationModule module = new CommunicationModule { Name = "ReflexVR" };
-            Param(module, "Score", "Score", ParameterUIComponentType.TMP_TEXT, scoreGP, "%");
-            Param(module, "Réflexe moyen", "Average reflex", ParameterUIComponentType.TMP_TEXT, reflexGP, "s");
-            Param(module, "Temps par cube", "Time per cube", ParameterUIComponentType.INPUTFIELD, canvas.Find("WallConfigurationPanel/BlocksTimer/InputField").GetComponent<InputField>(), "s");
-            Param(module, "Cubes pièges", "Trap cubes", ParameterUIComponentType.TOGGLE, canvas.Find("WallConfigurationPanel/CubeTrap/Toggle").GetComponent<Toggle>(), "");
-            Param(module, "Taille des cubes", "Cube size", ParameterUIComponentType.SLIDER, size, "");
-            CommunicationParameter yPos = Param(module, "Position verticale", "Vertical position", ParameterUIComponentType.TEXT, null, "m");
+            Kit.Ui(module, "Score", "Score", ParameterUIComponentType.TMP_TEXT, scoreGP, "%");
+            Kit.Ui(module, "Réflexe moyen", "Average reflex", ParameterUIComponentType.TMP_TEXT, reflexGP, "s");
+            Kit.Ui(module, "Temps par cube", "Time per cube", ParameterUIComponentType.INPUTFIELD, canvas.Find("WallConfigurationPanel/BlocksTimer/InputField").GetComponent<InputField>(), "s");
+            Kit.Ui(module, "Cubes pièges", "Trap cubes", ParameterUIComponentType.TOGGLE, canvas.Find("WallConfigurationPanel/CubeTrap/Toggle").GetComponent<Toggle>(), "");
+            Kit.Ui(module, "Taille des cubes", "Cube size", ParameterUIComponentType.SLIDER, size, "");
+            CommunicationParameter yPos = Kit.Ui(module, "Position verticale", "Vertical position", ParameterUIComponentType.TEXT, null, "m");
             yPos.StatusType = ParameterStatusType.GLOBAL_FSM;
             yPos.FSMStringName = "YPos";
             yPos.ParamType = "FLOAT";
-            Param(module, "Colonnes", "Columns", ParameterUIComponentType.TMP_INPUTFIELD, matrix.Find("XField").GetComponent<TMP_InputField>(), "");
-            Param(module, "Séquence", "Sequence", ParameterUIComponentType.TMP_DROPDOWN, presets, "");
+            Kit.Ui(module, "Colonnes", "Columns", ParameterUIComponentType.TMP_INPUTFIELD, matrix.Find("XField").GetComponent<TMP_InputField>(), "");
+            Kit.Ui(module, "Séquence", "Sequence", ParameterUIComponentType.TMP_DROPDOWN, presets, "");
             // The wall's FSM keeps its own tries and reaction times
             PlayMakerFSM fsm = container.GetComponent<PlayMakerFSM>();
             fsm.FsmVariables.AddVariable(new FsmInt("Tries"));
             fsm.FsmVariables.AddVariable(new FsmArray("Reflexes") { ElementType = VariableType.Float });
-            Local(Param(module, "Essais", "Tries", ParameterUIComponentType.TEXT, null, ""), fsm, "Tries", "INT");
-            Local(Param(module, "Temps de réaction", "Reaction times", ParameterUIComponentType.TEXT, null, "s"), fsm, "Reflexes", "ARRAY");
+            Local(Kit.Ui(module, "Essais", "Tries", ParameterUIComponentType.TEXT, null, ""), fsm, "Tries", "INT");
+            Local(Kit.Ui(module, "Temps de réaction", "Reaction times", ParameterUIComponentType.TEXT, null, "s"), fsm, "Reflexes", "ARRAY");
             link.GetComponent<CommunicationManagerHandler>().CommunicationModules = new List<CommunicationModule> { module };
             Kit.Make("QuitWhitGP", null, typeof(QuitWhitGP)).GetComponent<QuitWhitGP>().ComManHandler = link.GetComponent<CommunicationManagerHandler>();
 
@@ -186,14 +186,6 @@ namespace ReflexVR.Example
             autostart.canvas = wait;
             autostart.timeBeforeStartText = Kit.Label("TimeBeforeStart", wait.transform);
             autostart.timerClockwise = Kit.Add<Image>("TimerClockwise", wait.transform);
-        }
-
-        // A panel row (hidden rows are shown by ReflexVRInitializer for their mode).
-        static Transform Row(string name, Transform panel, bool active = true)
-        {
-            GameObject row = Kit.Make(name, panel);
-            row.SetActive(active);
-            return row.transform;
         }
 
         static ControllerManagerHTC Controller(string name, float x)
@@ -219,16 +211,6 @@ namespace ReflexVR.Example
                 s.Sequence.Add((SequenceBehaviour.PianoNote)System.Enum.Parse(typeof(SequenceBehaviour.PianoNote), n));
                 s.Breaks.Add(pause);
             }
-        }
-
-        static CommunicationParameter Param(CommunicationModule module, string french, string english, ParameterUIComponentType type, Component control, string suffix)
-        {
-            CommunicationParameter p = new CommunicationParameter { Visibility = true, ParamType = type.ToString(), Suffix = suffix, StatusType = ParameterStatusType.UI_COMPONENT, UIType = type };
-            p.Name.Add("French", french);
-            p.Name.Add("English", english);
-            p.UIComponents[(int)type] = control;
-            module.Parameters.Add(french, p);
-            return p;
         }
 
         static void Local(CommunicationParameter p, PlayMakerFSM fsm, string variable, string type)

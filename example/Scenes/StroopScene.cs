@@ -58,27 +58,27 @@ namespace ReflexVR.Example
 
             Transform ui = Kit.Make("CanvasUI").transform;
             Transform wall = Kit.Make("WallConfigurationPanel", ui).transform;
-            utils.CubeSizeSlider = Kit.Slider("Slider", Row("SizeMultiplier", wall), 0.1f, 3f, 1f);
-            Kit.Slider("Slider", Row("WallLength", wall), 10f, 360f, 90f, true);
-            Kit.Toggle("Toggle", Row("FlatWall", wall), false);
-            Kit.Slider("Slider", Row("WallDistance", wall), 0.2f, 2f, 0.6f);
-            Kit.TmpLabel("Timer", Row("SessionTime", wall), "0");
-            Kit.Field("InputField", Row("Intervalle", wall, false), "2.5");
-            Kit.Field("InputField", Row("TextIntervalle", wall, false), "2.5");
-            Kit.Toggle("Toggle", Row("CubeTrap", wall), false);
-            Kit.Slider("Slider", Row("WallHauteur", wall), 0.5f, 2.5f, 1.2f);
-            Kit.Slider("Slider", Row("WallEspacement", wall), 0.05f, 1f, 0.25f);
-            Kit.Field("InputField", Row("BlocksTimer", wall), "5");
-            Transform matrix = Row("CubeMatrix", wall, false);
+            utils.CubeSizeSlider = Kit.Slider("Slider", Kit.Row("SizeMultiplier", wall), 0.1f, 3f, 1f);
+            Kit.Slider("Slider", Kit.Row("WallLength", wall), 10f, 360f, 90f, true);
+            Kit.Toggle("Toggle", Kit.Row("FlatWall", wall), false);
+            Kit.Slider("Slider", Kit.Row("WallDistance", wall), 0.2f, 2f, 0.6f);
+            Kit.TmpLabel("Timer", Kit.Row("SessionTime", wall), "0");
+            Kit.Field("InputField", Kit.Row("Intervalle", wall, false), "2.5");
+            Kit.Field("InputField", Kit.Row("TextIntervalle", wall, false), "2.5");
+            Kit.Toggle("Toggle", Kit.Row("CubeTrap", wall), false);
+            Kit.Slider("Slider", Kit.Row("WallHauteur", wall), 0.5f, 2.5f, 1.2f);
+            Kit.Slider("Slider", Kit.Row("WallEspacement", wall), 0.05f, 1f, 0.25f);
+            Kit.Field("InputField", Kit.Row("BlocksTimer", wall), "5");
+            Transform matrix = Kit.Row("CubeMatrix", wall, false);
             TmpField("XField", matrix, "5");
             TmpField("YField", matrix, "3");
-            TmpField("Field", Row("Ottavia", wall, false), "4");
+            TmpField("Field", Kit.Row("Ottavia", wall, false), "4");
 
             Transform sequence = Kit.Make("SessionConfigurationPanel_Sequence", ui).transform;
-            TMP_Dropdown choice = Kit.Add<TMP_Dropdown>("Dropdown", Row("SequenceChoice", sequence));
+            TMP_Dropdown choice = Kit.Add<TMP_Dropdown>("Dropdown", Kit.Row("SequenceChoice", sequence));
             choice.AddOptions(new List<string> { "Séquence 1", "Séquence 2" });
-            Kit.Slider("Slider", Row("SequenceSpeed", sequence), 0.25f, 4f, 1f);
-            utils.VerticalSpacingSlider = Kit.Slider("Slider", Row("VerticalSpacing", sequence), 0f, 1f, 0.15f);
+            Kit.Slider("Slider", Kit.Row("SequenceSpeed", sequence), 0.25f, 4f, 1f);
+            utils.VerticalSpacingSlider = Kit.Slider("Slider", Kit.Row("VerticalSpacing", sequence), 0f, 1f, 0.15f);
             Kit.Button("Button", sequence, null, null);
             Kit.TmpLabel("Text", sequence.Find("Button"), "Lancer la séance");
         }
@@ -94,13 +94,6 @@ namespace ReflexVR.Example
             }
             card.SetActive(false);
             return card;
-        }
-
-        static Transform Row(string name, Transform parent, bool active = true)
-        {
-            GameObject row = Kit.Make(name, parent);
-            row.SetActive(active);
-            return row.transform;
         }
 
         static TMP_InputField TmpField(string name, Transform parent, string text)
