@@ -6,10 +6,9 @@ using UnityEngine.UI;
 /// this object → one row object (first child) → one holder per cube → child 0 "Cube" and
 /// child 1 the balloon marker.
 /// Each holder is a copy of CubePrefab, whose child 0 carries a trigger Collider, a MeshRenderer,
-/// two AudioSources (activation sound, touch sound), a ParticleSystem and a child "Text"
-/// (TextMeshPro), and whose child 1 carries a MeshRenderer. The generator adds CubeInformations
-/// and the mode's action script (CubeTextColorAction for REFLEX and STROOP, CubeSequenceAction
-/// for SEQUENCE).
+/// two AudioSources (activation sound, touch sound), a ParticleSystem, CubeInformations and a child
+/// "Text" (TextMeshPro), and whose child 1 carries a MeshRenderer. The generator adds the mode's
+/// action script (CubeTextColorAction for REFLEX and STROOP, CubeSequenceAction for SEQUENCE).
 /// REFLEX and STROOP: CubeMatrix.x columns by CubeMatrix.y rows. SEQUENCE: the twelve keys of one
 /// octave, named by their semitone ("0".."11").
 /// </summary>
@@ -163,37 +162,19 @@ public class GridGenerationScript : MonoBehaviour
 		cube.name = "Cube";
 
 		// Size given back to the holder by UtilsEventManager.RescaleWallCubes
-		CubeInformations informations = cube.GetComponent<CubeInformations>();
-		if (informations == null)
-		{
-			informations = cube.AddComponent<CubeInformations>();
-		}
-		informations.BaseScale = scale;
+		cube.GetComponent<CubeInformations>().BaseScale = scale;
 
-		// Only the mode's own script may answer the controllers
+		// Only the mode's own script answers the controllers
 		if (Mode == GameMode.SEQUENCE)
 		{
-			_KeepOnly<CubeSequenceAction, CubeTextColorAction>(cube);
+			cube.AddComponent<CubeSequenceAction>();
 		}
 		else
 		{
-			_KeepOnly<CubeTextColorAction, CubeSequenceAction>(cube);
+			cube.AddComponent<CubeTextColorAction>();
 		}
 
 		return holder;
-	}
-
-	static void _KeepOnly<TKeep, TDrop>(GameObject cube) where TKeep : Component where TDrop : Component
-	{
-		TDrop other = cube.GetComponent<TDrop>();
-		if (other != null)
-		{
-			DestroyImmediate(other);
-		}
-		if (cube.GetComponent<TKeep>() == null)
-		{
-			cube.AddComponent<TKeep>();
-		}
 	}
 
 	/// <summary>
