@@ -99,7 +99,7 @@ namespace ReflexVR.Example
                     Touch(controller, Find(string.Join(" ", w.Skip(next))));
                     break;
                 case "print":
-                    bool member = w.Length > 2 && w[w.Length - 1].Contains('.') && !Exists(rest);
+                    bool member = w.Length > 2 && w[w.Length - 1].Contains('.') && TryFind(rest) == null;
                     GameObject target = member ? Path(w, 1, 1, out next) : Find(rest);
                     Console.WriteLine((member ? string.Join(" ", w.Skip(1).Take(w.Length - 2)) : rest) + ": " + (member ? Member(target, w[w.Length - 1]) : Shown(target)));
                     break;
@@ -117,16 +117,10 @@ namespace ReflexVR.Example
         {
             for (next = w.Length - minRest; next > start; next--)
             {
-                string path = string.Join(" ", w.Skip(start).Take(next - start));
-                if (Exists(path)) return Find(path);
+                GameObject go = TryFind(string.Join(" ", w.Skip(start).Take(next - start)));
+                if (go != null) return go;
             }
             throw new ArgumentException("no object " + (w.Length > start ? w[start] : ""));
-        }
-
-        static bool Exists(string path)
-        {
-            try { Find(path); return true; }
-            catch (ArgumentException) { return false; }
         }
 
         /// <summary>The game quits, as the player's window closing does.</summary>
@@ -136,8 +130,13 @@ namespace ReflexVR.Example
             Frames(1);
         }
 
-        // A path from a root object, inactive objects included; "name[2]" is the third of that name.
         public static GameObject Find(string path)
+        {
+            return TryFind(path) ?? throw new ArgumentException("no object " + path);
+        }
+
+        // A path from a root object, inactive objects included; "name[2]" is the third of that name.
+        static GameObject TryFind(string path)
         {
             string[] parts = path.Split('/');
             foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.parent == null && t.name == parts[0]))
@@ -151,7 +150,7 @@ namespace ReflexVR.Example
                 }
                 if (t != null) return t.gameObject;
             }
-            throw new ArgumentException("no object " + path);
+            return null;
         }
 
         static Component Component(GameObject go, string type)
