@@ -34,10 +34,12 @@ namespace UnityEngine
         {
             List<Collider> all = Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToList();
             List<Bounds> boxes = all.Select(c => c.bounds).ToList();
+            List<Rigidbody> bodies = all.Select(c => c.attachedRigidbody).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            // Colliders of one rigidbody are one body: they do not touch each other.
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
-                    if (boxes[i].Intersects(boxes[j]) && (all[i].attachedRigidbody == null || all[i].attachedRigidbody != all[j].attachedRigidbody)) now.Add((all[i], all[j]));
+                    if (boxes[i].Intersects(boxes[j]) && (bodies[i] == null || bodies[i] != bodies[j])) now.Add((all[i], all[j]));
             foreach ((Collider a, Collider b) p in now) Send(p, touching.Contains(p) ? "Stay" : "Enter");
             foreach ((Collider a, Collider b) p in touching) if (!now.Contains(p)) Send(p, "Exit");
             touching = now;
