@@ -109,13 +109,13 @@ namespace ReflexVR.Example
             Slider distance = Kit.Slider("Slider", Kit.Row("WallDistance", wall), 0.3f, 1.5f, 0.6f, false, v => grid.RegenerateWall());
             Kit.TmpLabel("Timer", Kit.Row("SessionTime", wall), "0");
             Transform interval = Kit.Row("Intervalle", wall, false);
-            Kit.Field("InputField", interval, "2.5", colors.AssignTextDelay).onValueChanged.AddListener(colors.AssignTextDelay);
+            Kit.Field("InputField", interval, "2.5").onValueChanged.AddListener(colors.AssignTextDelay);
             Transform textInterval = Kit.Row("TextIntervalle", wall, false);
-            Kit.Field("InputField", textInterval, "2.5", colors.AssignTextDelay).onValueChanged.AddListener(colors.AssignTextDelay);
+            Kit.Field("InputField", textInterval, "2.5").onValueChanged.AddListener(colors.AssignTextDelay);
             Kit.Toggle("Toggle", Kit.Row("CubeTrap", wall), false, utils.ChangeTrap);
             Slider height = Kit.Slider("Slider", Kit.Row("WallHauteur", wall), 0.5f, 2f, 1.2f, false, v => grid.RegenerateWall());
             Slider spacing = Kit.Slider("Slider", Kit.Row("WallEspacement", wall), 0.1f, 0.5f, 0.25f, false, v => grid.RegenerateWall());
-            Kit.Field("InputField", Kit.Row("BlocksTimer", wall), "5", colors.AssignBlocksTimer).onValueChanged.AddListener(colors.AssignBlocksTimer);
+            Kit.Field("InputField", Kit.Row("BlocksTimer", wall), "5").onValueChanged.AddListener(colors.AssignBlocksTimer);
             Transform matrix = Kit.Row("CubeMatrix", wall, false);
             Kit.Add<TMP_InputField>("XField", matrix).text = "5";
             Kit.Add<TMP_InputField>("YField", matrix).text = "3";
