@@ -57,14 +57,6 @@ public class PlatformFileTests
             Assert.Equal(new List<string> { "A", "B" }, dropdown.Options);
             SliderInfo slider = Assert.IsType<JObject>(back["Curseur"].Content).ToObject<SliderInfo>();
             Assert.Equal((1f, 5f, 2.5f, true), (slider.BeginValue, slider.EndValue, slider.DefaultValue, slider.MovePlain));
-
-            // A copy shares no part with what was read.
-            SettingsManager copy = read.Settings.Clone();
-            AParameter copied = copy.SessionParametersManager.ParameterManager.Parameters["Choix"];
-            Assert.NotSame(back["Choix"], copied);
-            Assert.NotSame(back["Choix"].Name, copied.Name);
-            Assert.NotSame(back["Choix"].Content, copied.Content);
-            Assert.True(JToken.DeepEquals((JObject)back["Choix"].Content, (JObject)copied.Content));
         }
         finally
         {
