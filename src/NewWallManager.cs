@@ -83,7 +83,7 @@ public class NewWallManager : MonoBehaviour
         var left_color = NewReflexVRData.instance.SequenceHandType == NewReflexVRData.HandType.SeparatedHands ? NewReflexVRData.instance.BalloonLeftColor : Color.black;
         var right_color = NewReflexVRData.instance.SequenceHandType == NewReflexVRData.HandType.SeparatedHands ? NewReflexVRData.instance.BalloonRightColor : Color.black;
         // With inverted hands, the right-side objects get the left colour and the other way round.
-        // In SameHand mode both sides are black.
+        // In the other modes both sides are black.
         foreach(var r in NewReflexVRData.instance.invertedHands ? rightControlledObjectsRendered : leftControlledObjectsRendered)
         {
             r.material.color = left_color;
@@ -122,6 +122,7 @@ public class NewWallManager : MonoBehaviour
 
         //Apply new values
         m_Balloons = CreateBalloons();
+        balloonAlive = false;
 
         GameObject GO = new GameObject("Wall");
         GO.transform.SetParent(transform);
@@ -192,7 +193,7 @@ public class NewWallManager : MonoBehaviour
                 }
                 subList[Random.Range(0, subList.Count)].ChangeState(BallonOrTrap(sequenceState));
                 break;
-            case not NewReflexVRData.HandType.SeparatedHands:
+            default:
                 var l = new List<NewBalloon>(m_Balloons);
                 // Avoids the same balloon twice in a row, except when traps are on or only one
                 // balloon exists.

@@ -256,6 +256,10 @@ public class BalloonTests
             string[] shown = { arrow + "/Body Transform.localScale", arrow + "/Head Transform.localPosition", D + "stickTilt" };
             Assert.Equal("(1.00, 0.28, 1.00) | (0.00, 0.28, 0.00) | 30", All(play, shown));
             Assert.Equal("(30.00, 0.00, 0.00)", play.Show(Right + "/ArrowHolder/Arrow Transform.localEulerAngles"));
+            // A material change during play rebuilds the wall; the next balloon lights on the new one.
+            play.Run("key Return", "wait 1.2", "set " + game + " 1", "wait 1.2");
+            play.Run("touch " + Right + " " + B(Lit(play).Item1));
+            Assert.Equal("1", play.Show(R + "Touched/Value"));
         }
     }
 }
