@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,9 +29,22 @@ namespace ReflexVR.Example
             Host.Start(0);
         }
 
+        /// <summary>Set by the start: each frame then runs no sooner than its time on this clock, as the engine's frames run in real time.</summary>
+        public static System.Diagnostics.Stopwatch Clock;
+        static double due;
+
         public static void Frames(int count)
         {
-            for (int i = 0; i < count && !Host.HasQuit; i++) Host.Frame();
+            for (int i = 0; i < count && !Host.HasQuit; i++)
+            {
+                if (Clock != null)
+                {
+                    // Input that came late starts the count again from now, rather than racing to catch up.
+                    due = Math.Max(due + Time.Step, Clock.Elapsed.TotalSeconds);
+                    while (Clock.Elapsed.TotalSeconds < due) Thread.Sleep(1);
+                }
+                Host.Frame();
+            }
         }
 
         /// <summary>Runs one line; false once the game has quit.</summary>

@@ -10,6 +10,7 @@ namespace ReflexVR.Example
     {
         public static int Main(string[] args)
         {
+            Commands.Clock = System.Diagnostics.Stopwatch.StartNew();
             Commands.Boot();
             string line;
             while ((line = Console.ReadLine()) != null)

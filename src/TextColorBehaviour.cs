@@ -199,6 +199,7 @@ public class TextColorBehaviour : MonoBehaviour
                 transform.GetChild(0).GetChild(j).GetChild(1).gameObject.SetActive(true);
                 transform.GetChild(0).GetChild(j).GetChild(0).GetComponent<MeshRenderer>().material = DeactivatedMaterial;
                 transform.GetChild(0).GetChild(j).GetChild(1).GetComponent<MeshRenderer>().material = purpleBalloon;
+                transform.GetChild(0).GetChild(j).GetChild(0).GetComponent<CubeTextColorAction>().NeedActivation = false;
             }
         }
 
@@ -343,7 +344,8 @@ public class TextColorBehaviour : MonoBehaviour
         else
             GameObject.Find("ReflexAverageGP").GetComponent<TextMeshProUGUI>().text = ((float)reflexAverage / nbrReflex).ToString("F1").Replace(",", ".");
 
-        if (utils.StartSequence)
+        // Like RestartCoroutine, modes other than REFLEX and STROOP start no round.
+        if (utils.StartSequence && _Mode != GridGenerationScript.GameMode.SEQUENCE)
         {
             if (WrongIsActiv)
             {

@@ -70,7 +70,7 @@ public class CubeWallTests
             Assert.Equal("1", play.Show(Wall + "Intervalle/InputField"));
             Assert.StartsWith("active", play.Show("Container/Wall/3_1"));
             Assert.StartsWith("no object", play.Show("Container/Wall/4_0"));
-            play.Run("click " + Pad + "Button", "wait 0.9");
+            play.Run("key Return", "wait 0.9");
             Assert.Equal("Arrêter la séance", play.Show(Pad + "Button/Text"));
             Assert.Null(Lit(play, "Vert_Activation"));
             play.Run("wait 0.2");
@@ -80,9 +80,12 @@ public class CubeWallTests
             Assert.Equal("100", play.Show("ScoreGP"));
             Assert.Matches(@"^\d+\.\d$", play.Show("ReflexAverageGP"));
             play.Run("wait 1.1");
-            Assert.NotNull(Lit(play, "Vert_Activation"));
+            string missed = Lit(play, "Vert_Activation");
+            Assert.NotNull(missed);
             Assert.Contains("Score: 1 / 2\n0.00", play.Run("wait 3", "print Debug"));
             Assert.Equal("50", play.Show("ScoreGP"));
+            Assert.NotEqual(missed, Lit(play, "Vert_Activation"));
+            Assert.Contains("Score: 1 / 3\n", play.Run("touch " + Right + " " + missed, "print Debug"));
             play.Run("click " + Pad + "RestartButton");
             Assert.Equal("Lancer la séance", play.Show(Pad + "Button/Text"));
             Assert.Equal("Score: 0 / 0", play.Show("Debug"));
@@ -132,15 +135,15 @@ public class CubeWallTests
     {
         using (Play play = Session("Mode STROOP", "BlocksTimer 60", "ConditionIsTextContent " + text))
         {
-            play.Run("send Container RestartCoroutine", "wait 3");
+            play.Run("wait 3");
             Assert.Null(Word(play));
-            Assert.Equal("Score: 0 / 0", play.Show("Debug"));
             play.Run("click " + Pad + "Button");
             int right = 0, total = 0;
             for (int i = 0; i < 4; i++)
             {
-                play.Run("field Container TextColorBehaviour ColorToPress Rouge", "send Container RestartCoroutine", "wait 0.3");
-                string word = Word(play);
+                // A new word every DelayText seconds while the session runs.
+                string word;
+                for (int f = 0; (word = Word(play)) == null && f < 30; f++) play.Run("wait 0.1");
                 Assert.Equal(instruction, play.Show("CanvasUI/PressColorPanel/PressColor"));
                 bool meets = i < 2 && (text ? Text(play, word) : play.Show(word + "/Text TextMeshPro.material")) == "Rouge";
                 if (i >= 2) play.Run("field Container TextColorBehaviour ColorToPress Aucune");
@@ -149,6 +152,7 @@ public class CubeWallTests
                 total++;
                 Assert.Equal("", Text(play, word));
                 Assert.Equal($"Score: {right} / {total}", play.Show("Debug"));
+                play.Run("field Container TextColorBehaviour ColorToPress Rouge");
             }
         }
     }
@@ -178,6 +182,8 @@ public class CubeWallTests
             play.Run("touch " + Right + " " + Key(0, ""));
             Assert.Equal("Touche_Blanche", play.Show(Key(0)));
             Assert.Equal("Touche_Surbrillance", play.Show(Key(2)));
+            Assert.DoesNotContain("Exception", play.Run("wait 5.5"));
+            Assert.StartsWith("Pitch", play.Show("Debug"));
         }
     }
 
@@ -209,7 +215,7 @@ public class CubeWallTests
             play.Run("wait 1");
             Assert.Equal("2", play.Show(Wall + "SessionTime/Timer"));
             play.Run("key Return", "axis HorizontalArrows 1", "wait 1", "axis HorizontalArrows 0");
-            Assert.Equal("Arrêter la séance", play.Show(Seq + "Button/Text"));
+            Assert.Equal("Arrêter la séance", play.Show(Pad + "Button/Text"));
             Assert.Equal("1.0", play.Show(Wall + "SessionTime/Timer"));
             Assert.Equal("20.00", play.Show("Container Transform.eulerAngles").Split(", ")[1]);
             play.Run("wait 1.1");
@@ -250,8 +256,10 @@ public class CubeWallTests
             float size = float.Parse(play.Show(Wall + "SizeMultiplier/Slider"), Inv);
             Assert.InRange(size, 1.5f, 1.99f);
             Assert.DoesNotContain("SetYPos", play.Run("print Container PlayMakerFSM.SentEvents"));
-            play.Run("set " + Wall + "WallEspacement/Slider 0.5", "set " + Wall + "WallHauteur/Slider 0.5", "wait 0.1");
-            Assert.NotEqual("0.15", play.Show(Seq + "VerticalSpacing/Slider"));
+            play.Run("set " + Wall + "WallEspacement/Slider 0.5", "set " + Wall + "WallHauteur/Slider 0.5");
+            Assert.Equal("0.00", play.Show("Container/Wall/0_0 Transform.position").Split(", ")[1]);
+            play.Run("wait 3");
+            Assert.NotEqual("0.00", play.Show("Container/Wall/0_0 Transform.position").Split(", ")[1]);
             Assert.StartsWith("SetYPos", play.Show("Container PlayMakerFSM.SentEvents"));
         }
     }

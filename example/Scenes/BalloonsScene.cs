@@ -214,6 +214,9 @@ namespace ReflexVR.Example
             handler.ModuleSettingsChecker = checker;
             handler.CommunicationModules = new System.Collections.Generic.List<CommunicationModule> { Module(ui, wall) };
             if (FsmVariables.GlobalVariables.FindVariable("Commentaire") == null) FsmVariables.GlobalVariables.AddVariable(new FsmString("Commentaire"));
+            // The scene's state machine: Input.json's values on the first frame, Input.json rewritten when Play starts a session
+            Kit.Add<SceneStateMachine>("StateMachine").Link = handler;
+            play.onClick.AddListener(handler.RefreshInputFile);
 
             NewQuitManager quit = Kit.Add<NewQuitManager>("QuitManager");
             quit.communicationManager = handler;

@@ -143,8 +143,9 @@ namespace ReflexVR.Example
             grid.WallDistanceSlider = distance;
             grid.WallHeightSlider = height;
             grid.WallSpacingSlider = spacing;
-            grid.VerticalSpacingSlider = utils.VerticalSpacingSlider = vertical;
-            shortcuts.StartButton = sequenceButton;
+            grid.VerticalSpacingSlider = vertical;
+            utils.VerticalSpacingSlider = spacing;
+            shortcuts.StartButton = colorButton;
 
             // Preset sequences: the dropdown keeps one enabled (index 0 at start)
             SequenceBehaviour[] sequences = container.GetComponents<SequenceBehaviour>();
@@ -176,6 +177,12 @@ namespace ReflexVR.Example
             Local(Kit.Ui(module, "Essais", "Tries", ParameterUIComponentType.TEXT, null, ""), fsm, "Tries", "INT");
             Local(Kit.Ui(module, "Temps de réaction", "Reaction times", ParameterUIComponentType.TEXT, null, "s"), fsm, "Reflexes", "ARRAY");
             link.GetComponent<CommunicationManagerHandler>().CommunicationModules = new List<CommunicationModule> { module };
+            // The scene's state machines: Input.json's values on the first frame, STROOP words, Input.json rewritten at each start
+            SceneStateMachine machine = Kit.Make("StateMachine", null, typeof(SceneStateMachine)).GetComponent<SceneStateMachine>();
+            machine.Link = link.GetComponent<CommunicationManagerHandler>();
+            machine.Words = colors;
+            colorButton.onClick.AddListener(machine.Link.RefreshInputFile);
+            sequenceButton.onClick.AddListener(machine.Link.RefreshInputFile);
             Kit.Make("QuitWhitGP", null, typeof(QuitWhitGP)).GetComponent<QuitWhitGP>().ComManHandler = link.GetComponent<CommunicationManagerHandler>();
 
             // Platform autostart (--autostart [seconds]) presses the colour panel's button
