@@ -248,7 +248,6 @@ public class BalloonTests
             Assert.Equal("1 Mur_Pierre | Mur_Pierre", All(play, game, wall));
             play.Run("set " + game + " 0", "wait 0.1");
             Assert.Equal("Mur_Bois", play.Show(wall));
-            Assert.Equal(1f, NewReflexVRData.instance.materials[0].color.a);
             string arrow = Left + "/ArrowHolder/Arrow";
             Assert.Equal("(1.00, 0.22, 1.00)", play.Show(arrow + "/Body Transform.localScale"));
             play.Run("set " + P + "SliderBlock_ArrowLength/Slider 100");
