@@ -20,10 +20,10 @@ namespace I2.Loc
             terms[term] = translation;
         }
 
-        // The term in the current language, or in overrideLanguage when one is given; null when none.
-        public static string GetTermTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null, string overrideLanguage = null, bool allowLocalizedParameters = true)
+        // The term in the current language; null when none.
+        public static string GetTermTranslation(string Term, bool FixForRTL = true, int maxLineLengthForRTL = 0, bool ignoreRTLnumbers = true, bool applyParameters = false, GameObject localParametersRoot = null, bool allowLocalizedParameters = true)
         {
-            string language = string.IsNullOrEmpty(overrideLanguage) ? CurrentLanguage : overrideLanguage;
+            string language = CurrentLanguage;
             if (Term == null || language == null) return null;
             return Terms.TryGetValue(language, out Dictionary<string, string> terms) && terms.TryGetValue(Term, out string translation) ? translation : null;
         }

@@ -1,5 +1,5 @@
 // Stand-in for the engine's player loop: script callbacks found by name, the frame order
-// (Start, FixedUpdate, physics, Update, coroutines, LateUpdate, end of frame), Instantiate's deep
+// (Start, FixedUpdate, physics, Update, coroutines, end of frame), Instantiate's deep
 // copy, destruction and scene loading. The host drives it through Host.
 using System;
 using System.Collections;
@@ -45,16 +45,13 @@ namespace UnityEngine
         }
 
         // Calls a script method; an exception is printed as the engine's console does and the frame goes on.
-        internal static object Call(MonoBehaviour b, MethodInfo m, object[] args)
+        internal static void Call(MonoBehaviour b, MethodInfo m, object[] args)
         {
             try
             {
-                object r = m.Invoke(b, m.GetParameters().Length == 0 ? null : args);
-                if (r is IEnumerator e && m.ReturnType == typeof(IEnumerator) && m.Name == "Start") b.StartCoroutine(e);
-                return r;
+                m.Invoke(b, m.GetParameters().Length == 0 ? null : args);
             }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
-            return null;
         }
         internal static void Call(MonoBehaviour b, string name, object arg = null)
         {
@@ -209,7 +206,6 @@ namespace UnityEngine
             Each("Update", true);
             foreach (Coroutine c in coroutines.ToList()) if (c.Ready && c.owner && c.owner.go.activeInHierarchy) c.Step();
             coroutines.RemoveAll(c => c.done);
-            Each("LateUpdate", true);
             Input.EndFrame();
             EndOfFrame();
         }

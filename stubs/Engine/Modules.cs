@@ -22,8 +22,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -66,7 +64,6 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object { }
     public class Sprite : Object { }
     public class AudioClip : Object { }
 
@@ -100,7 +97,6 @@ namespace UnityEngine
                 if (!instanced) { shared = shared.Select(m => m == null ? null : new Material(m) { name = m.name + " (Instance)" }).ToArray(); instanced = true; }
                 return shared;
             }
-            set { shared = value; instanced = true; }
         }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
     }
@@ -111,7 +107,6 @@ namespace UnityEngine
     {
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public int cullingMask = -1;
-        public static Camera main { get { return Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera")); } }
     }
 
     public class AudioSource : Behaviour

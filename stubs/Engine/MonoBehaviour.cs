@@ -56,16 +56,14 @@ namespace UnityEngine
         internal IEnumerator Root;
         internal bool done;
         float waitUntil = -1;
-        Coroutine waitFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Root = routine; stack.Push(routine); }
 
-        internal bool Ready { get { return !done && Time.time >= waitUntil && (waitFor == null || waitFor.done); } }
+        internal bool Ready { get { return !done && Time.time >= waitUntil; } }
 
-        // Runs the routine to its next yield, going into nested routines.
+        // Runs the routine to its next yield; a CustomYieldInstruction it yields runs as a nested routine.
         internal void Step()
         {
-            waitFor = null;
             while (!done && stack.Count > 0)
             {
                 IEnumerator top = stack.Peek();
@@ -75,7 +73,6 @@ namespace UnityEngine
                 if (!more) { stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is WaitForSeconds w) { waitUntil = Time.time + w.seconds; return; }
-                if (y is Coroutine c) { waitFor = c; return; }
                 if (y is IEnumerator e2) { stack.Push(e2); continue; }
                 return;
             }

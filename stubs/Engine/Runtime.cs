@@ -36,14 +36,12 @@ namespace UnityEngine
     public static class Time
     {
         public const float Step = 0.02f;
-        public static float timeScale = 1f;
         public static float deltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static int frameCount { get; private set; }
-        internal static void Advance() { deltaTime = Step * timeScale; time += deltaTime; unscaledTime += Step; frameCount++; }
-        internal static void Reset() { timeScale = 1f; deltaTime = time = unscaledTime = 0f; frameCount = 0; }
+        internal static void Advance() { deltaTime = Step; time += deltaTime; unscaledTime += Step; }
+        internal static void Reset() { deltaTime = time = unscaledTime = 0f; }
     }
 
     public static class Input
@@ -112,10 +110,9 @@ namespace UnityEngine
     public static class Resources
     {
         // A blank placeholder asset named after its path.
-        public static Object Load(string path) { return Load<Object>(path); }
         public static T Load<T>(string path) where T : Object
         {
-            T asset = (T)Activator.CreateInstance(typeof(T) == typeof(Object) ? typeof(Texture) : typeof(T), true);
+            T asset = (T)Activator.CreateInstance(typeof(T), true);
             asset.name = path;
             return asset;
         }

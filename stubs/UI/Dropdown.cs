@@ -1,5 +1,5 @@
 // Stand-in for the engine's UI module (UnityEngine.UI): Dropdown. The options are a list of
-// OptionData (text, image); value is the index of the chosen one. Setting value clamps it to the
+// OptionData (text); value is the index of the chosen one. Setting value clamps it to the
 // options (and is ignored while there are none) and fires onValueChanged(value) when it changes.
 // ClearOptions sets value back to 0 without firing.
 using System;
@@ -14,15 +14,11 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] string m_Text;
-            [SerializeField] Sprite m_Image;
 
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
         }
 
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -44,9 +40,7 @@ namespace UnityEngine.UI
             if (sendCallback) m_OnValueChanged.Invoke(m_Value);
         }
 
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); }
         public void AddOptions(List<string> options) { foreach (string s in options) m_Options.Add(new OptionData(s)); }
-        public void AddOptions(List<Sprite> options) { foreach (Sprite s in options) m_Options.Add(new OptionData(s)); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; }
     }
 }
