@@ -14,10 +14,6 @@ public static class MaterialToolScript
 	public static IEnumerator FadeOutToAssignedMaterial(GameObject target, Material material, float duration)
 	{
 		Renderer renderer = target.GetComponent<Renderer>();
-		if (renderer == null || material == null)
-		{
-			yield break;
-		}
 
 		// The fade works on the renderer's own copy, so the shared asset is left untouched.
 		Color startColor = renderer.material.color;
@@ -27,12 +23,6 @@ public static class MaterialToolScript
 			elapsed += Time.deltaTime;
 			renderer.material.color = Color.Lerp(startColor, material.color, Mathf.Clamp01(elapsed / duration));
 			yield return null;
-
-			// The object may be gone meanwhile (wall regenerated).
-			if (renderer == null)
-			{
-				yield break;
-			}
 		}
 
 		renderer.sharedMaterial = material;
