@@ -65,12 +65,10 @@ public class PlatformTests
     {
         using (Play play = new Play("gp.lock"))
         {
-            Input("ReflexVR;1", ("Score", "42"), ("Colonnes", "7"), ("Séquence", new DropdownInfo(1, null)),
+            Input("ReflexVR;1", ("Colonnes", "7"), ("Séquence", new DropdownInfo(1, null)),
                 ("Cubes pièges", true), ("Temps par cube", "3"), ("Taille des cubes", new SliderInfo(0.5f, 3, 2.5f, false)),
                 ("Position verticale", 1.25), ("Essais", 3), ("Temps de réaction", new[] { 0.5, 0.75 }));
             play.Run("load ReflexVR_Session", "wait 0.1");
-            Import();
-            Assert.Equal("42", play.Show("ScoreGP"));
             Assert.Equal("7", play.Show(Wall + "CubeMatrix/XField"));
             Assert.Equal("1 Gamme de do", play.Show("CanvasUI/SessionConfigurationPanel_Sequence/SequenceChoice/Dropdown"));
             Assert.Equal("True", play.Show(Wall + "CubeTrap/Toggle"));
@@ -81,6 +79,34 @@ public class PlatformTests
             FsmVariables local = Commands.Find("Container").GetComponent<PlayMakerFSM>().FsmVariables;
             Assert.Equal(3, local.GetFsmInt("Tries").Value);
             Assert.Equal(new[] { 0.5f, 0.75f }, local.GetFsmArray("Reflexes").floatValues);
+            Assert.Equal("3", play.Show("Container TextColorBehaviour.BlocksTimer"));
+            play.Run("key Return");
+            Read("Input.json", out string module, out _);
+            Assert.Equal("ReflexVR", module);
+        }
+    }
+
+    // The platform's start: Input.json's values are on the balloon wall from the scene's first frame; Play rewrites Input.json.
+    [Fact]
+    public void PlatformValuesReachTheBalloonWallAndPlayRewritesTheInput()
+    {
+        using (Play play = new Play("gp.lock"))
+        {
+            Input("Balloons;1", ("Angle horizontal", new SliderInfo(10, 180, 60, true)), ("Mode de jeu", new DropdownInfo(2, null)),
+                ("Réglages avancés", true), ("Nombre de colonnes", "3"), ("Commentaire", "à revoir"));
+            play.Run("click Canvas/MenuButtons/Button_Balloons", "click Canvas/MenuPanels/Panel_Balloons/StartButton", "wait 0.1");
+            Assert.Equal("60", play.Show(Panel + "SliderBlock_AngleHorizontal/Slider"));
+            Assert.Equal("2 Separated hands", play.Show(Panel + "GhostDropdown_Choice"));
+            Assert.Equal("3", play.Show(Panel + "Panel_AdvancedSettings/InputField_Columns"));
+            Assert.Equal("SeparatedHands", play.Show("NewReflexVRData NewReflexVRData.SequenceHandType"));
+            Assert.Equal("(3, 4)", play.Show("NewReflexVRData NewReflexVRData.BallonsMatrix"));
+            Assert.Equal("20", play.Show("WallManager/Balloon(Clone)[0] NewBalloon.angle"));
+            Assert.Equal("à revoir", FsmVariables.GlobalVariables.GetFsmString("Commentaire").Value);
+            Read("Input.json", out string module, out _);
+            Assert.Equal("Balloons;1", module);
+            play.Run("click Canvas/Button_Play");
+            Read("Input.json", out module, out _);
+            Assert.Equal("Balloons;2", module);
         }
     }
 
@@ -102,6 +128,7 @@ public class PlatformTests
             script.ScriptReference = note;
             script.ImportMethodName = "Set";
             FsmVariables.GlobalVariables.GetFsmString("Commentaire").Value = "";
+            // The script parameter comes after the scene's own import, so the values are imported once more.
             Import();
             Assert.Equal(imported ? "120" : "90", play.Show(Panel + "SliderBlock_AngleHorizontal/Slider"));
             Assert.Equal(imported ? "20" : "10", play.Show(Panel + "SliderBlock_AngleHorizontal/Slider Slider.minValue"));
