@@ -156,7 +156,7 @@ namespace ReflexVR.Example
             Kit.Make("ReflexVRInitializer", null, typeof(ReflexVRInitializer)).GetComponent<ReflexVRInitializer>().Container = container;
 
             // Platform link: output of the score, reflex and settings; quit refreshes Output.json
-            GameObject link = Kit.Make("CommunicationManagerHandler", null, typeof(CommunicationManagerHandler));
+            CommunicationManagerHandler link = Kit.Add<CommunicationManagerHandler>("CommunicationManagerHandler");
             if (FsmVariables.GlobalVariables.FindVariable("YPos") == null) FsmVariables.GlobalVariables.AddVariable(new FsmFloat("YPos"));
             CommunicationModule module = new CommunicationModule { Name = "ReflexVR" };
             Kit.Ui(module, "Score", "Score", ParameterUIComponentType.TMP_TEXT, scoreGP, "%");
@@ -176,14 +176,14 @@ namespace ReflexVR.Example
             fsm.FsmVariables.AddVariable(new FsmArray("Reflexes") { ElementType = VariableType.Float });
             Local(Kit.Ui(module, "Essais", "Tries", ParameterUIComponentType.TEXT, null, ""), fsm, "Tries", "INT");
             Local(Kit.Ui(module, "Temps de réaction", "Reaction times", ParameterUIComponentType.TEXT, null, "s"), fsm, "Reflexes", "ARRAY");
-            link.GetComponent<CommunicationManagerHandler>().CommunicationModules = new List<CommunicationModule> { module };
+            link.CommunicationModules = new List<CommunicationModule> { module };
             // The scene's state machines: Input.json's values on the first frame, STROOP words, Input.json rewritten at each start
-            SceneStateMachine machine = Kit.Make("StateMachine", null, typeof(SceneStateMachine)).GetComponent<SceneStateMachine>();
-            machine.Link = link.GetComponent<CommunicationManagerHandler>();
+            SceneStateMachine machine = Kit.Add<SceneStateMachine>("StateMachine");
+            machine.Link = link;
             machine.Words = colors;
-            colorButton.onClick.AddListener(machine.Link.RefreshInputFile);
-            sequenceButton.onClick.AddListener(machine.Link.RefreshInputFile);
-            Kit.Make("QuitWhitGP", null, typeof(QuitWhitGP)).GetComponent<QuitWhitGP>().ComManHandler = link.GetComponent<CommunicationManagerHandler>();
+            colorButton.onClick.AddListener(link.RefreshInputFile);
+            sequenceButton.onClick.AddListener(link.RefreshInputFile);
+            Kit.Make("QuitWhitGP", null, typeof(QuitWhitGP)).GetComponent<QuitWhitGP>().ComManHandler = link;
 
             // Platform autostart (--autostart [seconds]) presses the colour panel's button
             GameObject wait = Kit.Make("AutoStartCanvas");
