@@ -232,24 +232,41 @@ public class PlatformTests
     [Fact]
     public void Gpv3AndAutostartStartTheSessionByThemselves()
     {
+        string label = "print CanvasUI/SessionConfigurationPanel_Color/Button/Text\n";
+        string output = RunExample("print Canvas/AutoStart\nwait 0.6\nprint AutoStartCanvas/TimeBeforeStart\n"
+            + "print AutoStartCanvas/TimerClockwise\n" + label + "wait 0.6\nprint AutoStartCanvas\n" + label, "--gpv3", "--autostart", "1");
+        Assert.Contains("Canvas/AutoStart: image shown", output);
+        Assert.Contains("TimeBeforeStart: <size=200>0</size><size=50>,4</size>", output);
+        Assert.Contains("TimerClockwise: image shown fill 0.5", output);
+        Assert.Contains("Button/Text: Lancer la séance", output);
+        Assert.Contains("AutoStartCanvas: inactive", output);
+        Assert.Contains("Button/Text: Arrêter la séance", output);
+    }
+
+    // With a zero timer start fires on the scene's first Update, after the Start of every script the scene enables.
+    [Fact]
+    public void AZeroAutostartStartsOnTheFirstFrame()
+    {
+        string output = RunExample("click Canvas/MenuPanels/Panel_Cubes/StartButton\nwait 0.04\n"
+            + "print CanvasUI/SessionConfigurationPanel_Color/Button/Text\nprint AutoStartCanvas\n", "--autostart", "0");
+        Assert.Contains("Button/Text: Arrêter la séance", output);
+        Assert.Contains("AutoStartCanvas: inactive", output);
+        Assert.DoesNotContain("Exception", output);
+    }
+
+    static string RunExample(string input, params string[] args)
+    {
         ProcessStartInfo start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        foreach (string a in new[] { typeof(Commands).Assembly.Location, "--gpv3", "--autostart", "1" })
-            start.ArgumentList.Add(a);
-        using (Play play = new Play())
+        start.ArgumentList.Add(typeof(Commands).Assembly.Location);
+        foreach (string a in args) start.ArgumentList.Add(a);
+        using (new Play())
         using (Process game = Process.Start(start))
         {
-            string label = "print CanvasUI/SessionConfigurationPanel_Color/Button/Text\n";
-            game.StandardInput.Write("print Canvas/AutoStart\nwait 0.6\nprint AutoStartCanvas/TimeBeforeStart\n"
-                + "print AutoStartCanvas/TimerClockwise\n" + label + "wait 0.6\nprint AutoStartCanvas\n" + label);
+            game.StandardInput.Write(input);
             game.StandardInput.Close();
             string output = game.StandardOutput.ReadToEnd();
             game.WaitForExit();
-            Assert.Contains("Canvas/AutoStart: image shown", output);
-            Assert.Contains("TimeBeforeStart: <size=200>0</size><size=50>,4</size>", output);
-            Assert.Contains("TimerClockwise: image shown fill 0.5", output);
-            Assert.Contains("Button/Text: Lancer la séance", output);
-            Assert.Contains("AutoStartCanvas: inactive", output);
-            Assert.Contains("Button/Text: Arrêter la séance", output);
+            return output;
         }
     }
 

@@ -200,7 +200,12 @@ namespace UnityEngine
         internal static void Frame()
         {
             Time.Advance();
-            foreach (MonoBehaviour b in Live()) if (!b.started && b.awoken && IsLive(b)) { b.started = true; Call(b, "Start"); }
+            // A script that another Start enables gets its Start too before any Update.
+            for (bool more = true; more;)
+            {
+                more = false;
+                foreach (MonoBehaviour b in Live()) if (!b.started && b.awoken && IsLive(b)) { b.started = more = true; Call(b, "Start"); }
+            }
             Each("FixedUpdate", false);
             Physics.Step();
             Each("Update", true);
