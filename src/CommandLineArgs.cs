@@ -22,8 +22,8 @@ public static class CommandLineArgs
 
     public static bool Contains(string arg)
     {
-        // Case-insensitive, and removes every dash, including any inside the argument itself.
-        return Args.Any(x => x.ToLower().Replace("-", "") == arg.ToLower());
+        // Case-insensitive, and removes every dash on both sides, including any inside the argument.
+        return Args.Any(x => x.ToLower().Replace("-", "") == arg.ToLower().Replace("-", ""));
     }
 
     static private List<string> _additionnalArgs = new List<string>();

@@ -160,7 +160,7 @@ public class CommunicationManagerHandler : MonoBehaviour
                 {
                     foreach(Transform panel in ModuleSettingsChecker.panels[0].transform)
                     {
-                        Debug.Log(panel.name + " " + panel.GetComponent<UnityEngine.UI.Toggle>().isOn.ToString());
+                        Debug.Log(panel.name + " " + panel.GetComponent<UnityEngine.UI.Toggle>()?.isOn.ToString());
                         if (panel.GetComponent<UnityEngine.UI.Toggle>() != null && panel.GetComponent<UnityEngine.UI.Toggle>().isOn)
                         {
                             suffixName = ";" + panel.gameObject.name;
@@ -200,10 +200,15 @@ public class CommunicationManagerHandler : MonoBehaviour
                     names.Add(pair.Key.Clone() as string, pair.Value.Clone() as string);
                 }
             }
-            // The dictionary is keyed by the French name, and every read below looks up that key.
+            // The dictionary is keyed by the French name, and every read below looks up that key,
+            // so a parameter without one is skipped.
             if (work_param.Name.ContainsKey("French"))
             {
                 parameterManager.ParameterManager.Parameters[parameter.Value.Name["French"]] = new AParameter(names, null, parameter.Value.Visibility, parameter.Value.ParamType, parameter.Value.Suffix, parameter.Value.Prefix, parameter.Value.IsDirector);
+            }
+            else
+            {
+                continue;
             }
             switch (work_param.StatusType)
             {
@@ -435,7 +440,7 @@ public class CommunicationManagerHandler : MonoBehaviour
         {
             foreach(KeyValuePair<string, CommunicationParameter> parameter in module.Parameters)
             {
-                if (parameter.Value.Name["French"] != uiParameter.Value.Name["French"])
+                if (!parameter.Value.Name.ContainsKey("French") || parameter.Value.Name["French"] != uiParameter.Value.Name["French"])
                 {
                     continue;
                 }

@@ -82,16 +82,13 @@ public class CubeTextColorAction : MonoBehaviour
 				{
 					textColorBehavior.InputReceived(false, gameObject);
 				}
-				// Clearing the label marks the word as consumed; Update and the count below test
+				if (_Mode == GridGenerationScript.GameMode.STROOP && transform.Find("Text").GetComponent<TMPro.TextMeshPro>().text != "")
+					_TotalPressed++;
+				// Clearing the label marks the word as consumed; Update and the count above test
 				// for an empty label.
 				transform.Find("Text").GetComponent<TMPro.TextMeshPro>().text = "";
 				break;
 			}
-
-			// Runs after the label was cleared above, so in Stroop mode this increment never
-			// fires.
-			if (_Mode == GridGenerationScript.GameMode.STROOP && transform.Find("Text").GetComponent<TMPro.TextMeshPro>().text != "")
-				_TotalPressed++;
 
 			StartCoroutine(MaterialToolScript.FadeOutToAssignedMaterial(gameObject, textColorBehavior.DeactivatedMaterial, 0));
 			// The collider stays off until Update sees the second sibling child active again.

@@ -125,8 +125,8 @@ public class InputFieldValueBlock : MonoBehaviour {
     {
         // Non-integer input is replaced by "" or by its normalized form, for example "007" becomes
         // "7"; setting the text raises onValueChanged again, but the second pass finds nothing to
-        // change.
-        if (inputField.text != TextValidation(inputField.text))
+        // change. A lone minus sign stays, so a negative number can be typed.
+        if (inputField.text != "-" && inputField.text != TextValidation(inputField.text))
         {
             inputField.text = TextValidation(inputField.text);
         }

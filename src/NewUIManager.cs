@@ -260,9 +260,8 @@ public class NewUIManager : MonoBehaviour
 
     void InterfaceToValues()
     {
-        // The one-hand toggle always writes LeftHandOnly, so a stored RightHandOnly becomes
-        // LeftHandOnly after the first frame.
-        if (Toggle_ModeOneHand.isOn) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.LeftHandOnly;
+        // The one-hand toggle writes LeftHandOnly unless the stored one-hand mode is RightHandOnly.
+        if (Toggle_ModeOneHand.isOn && NewReflexVRData.instance.SequenceHandType != NewReflexVRData.HandType.RightHandOnly) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.LeftHandOnly;
         if (Toggle_ModeBothHand.isOn) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.BothHands;
         if (Toggle_ModeSeparatedHand.isOn) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.SeparatedHands;
 
@@ -275,22 +274,20 @@ public class NewUIManager : MonoBehaviour
         NewReflexVRData.instance.advancedSettings = Toggle_AdvancedSettings.isOn;
         try
         {
-            // Input is clamped to 1..25, so Abs has no effect. Unparsable or empty text stores 0
-            // rather than keeping the previous value.
+            // Input is clamped to 1..25, so Abs has no effect.
             NewReflexVRData.instance.BallonsMatrix.x = Mathf.Abs(Mathf.Clamp(int.Parse(InputField_Columns.text), 1, 25));
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.x = 0;
+            // Text that does not parse keeps the last valid count.
         }
         try
         {
-            // Rows use the same rule with range 1..10; bad text stores 0.
+            // Rows use the same rule with range 1..10.
             NewReflexVRData.instance.BallonsMatrix.y = Mathf.Abs(Mathf.Clamp(int.Parse(InputField_Raws.text), 1, 10));
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.y = 0;
         }
 
 
@@ -389,7 +386,7 @@ public class NewUIManager : MonoBehaviour
 
     /// <summary>
     /// Called when a grid field loses focus. It normalises valid text to the clamped value; invalid
-    /// text is left as typed while the data holds 0.
+    /// text is left as typed while the data keeps the last valid count.
     /// </summary>
     public void OnEndEdit()
     {
@@ -400,7 +397,7 @@ public class NewUIManager : MonoBehaviour
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.x = 0;
+            // Text that does not parse keeps the last valid count.
         }
         try
         {
@@ -409,7 +406,6 @@ public class NewUIManager : MonoBehaviour
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.y = 0;
         }
     }
 }

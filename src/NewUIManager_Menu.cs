@@ -144,7 +144,7 @@ public class NewUIManager_Menu : MonoBehaviour
 
     void InterfaceToValues()
     {
-        if (Toggle_ModeOneHand.isOn) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.LeftHandOnly;
+        if (Toggle_ModeOneHand.isOn && NewReflexVRData.instance.SequenceHandType != NewReflexVRData.HandType.RightHandOnly) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.LeftHandOnly;
         if (Toggle_ModeBothHand.isOn) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.BothHands;
         if (Toggle_ModeSeparatedHand.isOn) NewReflexVRData.instance.SequenceHandType = NewReflexVRData.HandType.SeparatedHands;
 
@@ -157,12 +157,11 @@ public class NewUIManager_Menu : MonoBehaviour
         NewReflexVRData.instance.advancedSettings = Toggle_AdvancedSettings.isOn;
         try
         {
-            // Parse failure or empty text stores 0 instead of a clamped value.
             NewReflexVRData.instance.BallonsMatrix.x = Mathf.Abs(Mathf.Clamp(int.Parse(InputField_Columns.text), 1, 25));
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.x = 0;
+            // Text that does not parse keeps the last valid count.
         }
         try
         {
@@ -170,7 +169,6 @@ public class NewUIManager_Menu : MonoBehaviour
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.y = 0;
         }
 
         NewReflexVRData.instance.TimeBetweenTwoBalloons = SliderBlock_PauseDuration.GetValue();
@@ -242,7 +240,7 @@ public class NewUIManager_Menu : MonoBehaviour
 
     /// <summary>
     /// End-of-edit handler. Valid input is rewritten as the clamped number, and invalid input
-    /// leaves the text unchanged with 0 stored.
+    /// leaves the text unchanged with the last valid count kept.
     /// </summary>
     public void OnEndEdit()
     {
@@ -253,7 +251,7 @@ public class NewUIManager_Menu : MonoBehaviour
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.x = 0;
+            // Text that does not parse keeps the last valid count.
         }
         try
         {
@@ -262,7 +260,6 @@ public class NewUIManager_Menu : MonoBehaviour
         }
         catch (Exception e)
         {
-            NewReflexVRData.instance.BallonsMatrix.y = 0;
         }
     }
 }

@@ -41,9 +41,8 @@ public class PatientManager_AutoStart_Menu : MonoBehaviour
         //for each child found
         foreach (var button in startButtonList)
         {
-            // Only buttons active during Awake get the listener that stops the auto-clicks. Others
-            // are still clicked each frame until one of them sets the flag.
-            if (button != null && button.gameObject.activeInHierarchy)
+            // Inactive buttons get the listener too, so a button shown later stops the auto-clicks.
+            if (button != null)
             {
                 button.onClick.AddListener(() => { _startTriggered = true; });
             }

@@ -16,7 +16,7 @@ public class ReflexVRInitializer : MonoBehaviour
 
 	void Start ()
 	{
-		_Data = GameObject.Find("ReflexVRData").GetComponent<ReflexVRData>();
+		_Data = GameObject.Find("ReflexVRData")?.GetComponent<ReflexVRData>();
 			if (_Data != null)
 			{
 				// The wall container stays inactive in the Stroop scene, which uses its own

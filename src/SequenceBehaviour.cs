@@ -91,6 +91,7 @@ public class SequenceBehaviour : MonoBehaviour
 		// Sequence must be non-empty here, because index 0 is read to highlight the first note to
 		// play.
 		WaitingForInput = true;
+		_IndexSequence = 0;
 		var nextSemitone = ((int)Sequence[_IndexSequence]).ToString();
 		_ActivatePianoNote(nextSemitone);
 	}

@@ -87,7 +87,8 @@ public class TextColorBehaviour : MonoBehaviour
             GameObject.Find("Debug").GetComponent<TextMeshPro>().text = $"Score: {CorrectPressed.ToString()} / {TotalPressed.ToString()}";
             GameObject.Find("Debug").GetComponentInChildren<TextMeshProUGUI>().text = $"Score: {CorrectPressed.ToString()} / {TotalPressed.ToString()}";
 
-            if (_Mode == GridGenerationScript.GameMode.REFLEX)
+            // Only a hit of the lit cube has a reaction time.
+            if (_Mode == GridGenerationScript.GameMode.REFLEX && state)
             {
                 GameObject.Find("Debug").GetComponent<TextMeshPro>().text += $"\nDernier reflexe: {(System.DateTime.Now - _LastActivationCube).TotalSeconds.ToString("0.00")}";
                 GameObject.Find("Debug").GetComponentInChildren<TextMeshProUGUI>().text += $"\nDernier reflexe: {(System.DateTime.Now - _LastActivationCube).TotalSeconds.ToString("0.00")}";
@@ -160,6 +161,7 @@ public class TextColorBehaviour : MonoBehaviour
                 Destroy(GameObject.Find("ReflexVRData"));
                 SceneManager.LoadScene("ReflexVR_Menu");
             }
+            return;
         }
 
         // Set after the check above so the first press starts the session rather than ending it.
@@ -282,11 +284,11 @@ public class TextColorBehaviour : MonoBehaviour
                     {
                         if (ConditionIsTextContent)
                         {
-                            textMat = MaterialList.Find(x => x.name == ColorToPress);
+                            textMat = MaterialList.Find(x => x.name == ColorToPress) ?? textMat;
                         }
                         else
                         {
-                            matMat = MaterialList.Find(x => x.name == ColorToPress);
+                            matMat = MaterialList.Find(x => x.name == ColorToPress) ?? matMat;
                         }
                     }
 
@@ -409,16 +411,16 @@ public class TextColorBehaviour : MonoBehaviour
     public void AssignBlocksTimer(string txt)
     {
         float result = 0.0f;
-        // Text that does not parse leaves 0, so the timeout fires every frame.
-        float.TryParse(txt, out result);
-        BlocksTimer = result;
+        // Text that does not parse keeps the current timer.
+        if (float.TryParse(txt, out result))
+            BlocksTimer = result;
     }
 
     public void AssignTextDelay(string txt)
     {
         float result = 0.0f;
-        float.TryParse(txt, out result);
-        DelayText = result;
+        if (float.TryParse(txt, out result))
+            DelayText = result;
     }
 
     /// <summary>

@@ -166,6 +166,7 @@ public class UtilsEventManager : MonoBehaviour
                 Destroy(GameObject.Find("ReflexVRData"));
                 SceneManager.LoadScene("ReflexVR_Menu");
             }
+            return;
         }
         buttonPlayerStart.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = "Arrêter la séance";
         StartPlaySequence();

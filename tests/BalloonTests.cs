@@ -118,6 +118,8 @@ public class BalloonTests
         using (Play play = new Play())
         {
             play.Run(Advanced, "set " + P + "SliderBlock_AngleHorizontal/Slider 60", Grid(3, 1));
+            play.Run("field NewReflexVRData NewReflexVRData SequenceHandType RightHandOnly", "wait 0.1");
+            Assert.Equal("RightHandOnly", play.Show(D + "SequenceHandType"));
             play.Run("click " + P + "Panel_HandModes/Toggle_ModeOneHand", "key Return", "wait 1.1");
             (int lit, string state) = Lit(play);
             Assert.Equal("Both", state);
@@ -204,7 +206,7 @@ public class BalloonTests
         }
     }
 
-    // Menu rules: advanced greying, clamped or zero grid, session duration text, toggles and dropdown.
+    // Menu rules: advanced greying, clamped grid kept on bad text, session duration text, toggles and dropdown.
     [Fact]
     public void MenuAdvancedGridAndHandModeRules()
     {
@@ -220,8 +222,8 @@ public class BalloonTests
             Assert.Equal("(25, 10)", play.Show(D + "BallonsMatrix"));
             Assert.StartsWith("active", play.Show("WallPreview/Balloon(Clone)[249]"));
             play.Run("set " + M + "Raws abc", "set " + M + "SessionDuration -", "wait 0.1");
-            Assert.Equal("abc | (25, 0) | 0", All(play, M + "Raws", D + "BallonsMatrix", D + "TotalDuration"));
-            Assert.StartsWith("no object", play.Show("WallPreview/Balloon(Clone)"));
+            Assert.Equal("abc | (25, 10) | 0", All(play, M + "Raws", D + "BallonsMatrix", D + "TotalDuration"));
+            Assert.StartsWith("active", play.Show("WallPreview/Balloon(Clone)[249]"));
             play.Run("set " + M + "GhostDropdown_Choice 1", "wait 0.1");
             string[] modes = { M + "Modes/ModeBothHand", M + "Modes/ModeOneHand", D + "SequenceHandType" };
             Assert.Equal("True | False | BothHands", All(play, modes));

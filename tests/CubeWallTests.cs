@@ -70,7 +70,7 @@ public class CubeWallTests
             Assert.Equal("1", play.Show(Wall + "Intervalle/InputField"));
             Assert.StartsWith("active", play.Show("Container/Wall/3_1"));
             Assert.StartsWith("no object", play.Show("Container/Wall/4_0"));
-            play.Run("key Return", "wait 0.9");
+            play.Run("set " + Wall + "BlocksTimer/InputField abc", "key Return", "wait 0.9");
             Assert.Equal("Arrêter la séance", play.Show(Pad + "Button/Text"));
             Assert.Null(Lit(play, "Vert_Activation"));
             play.Run("wait 0.2");
@@ -85,7 +85,9 @@ public class CubeWallTests
             Assert.Contains("Score: 1 / 2\n0.00", play.Run("wait 3", "print Debug"));
             Assert.Equal("50", play.Show("ScoreGP"));
             Assert.NotEqual(missed, Lit(play, "Vert_Activation"));
-            Assert.Contains("Score: 1 / 3\n", play.Run("touch " + Right + " " + missed, "print Debug"));
+            string wrong = play.Run("touch " + Right + " " + missed, "print Debug");
+            Assert.Contains("Score: 1 / 3\n", wrong);
+            Assert.DoesNotContain("reflexe", wrong);
             play.Run("click " + Pad + "RestartButton");
             Assert.Equal("Lancer la séance", play.Show(Pad + "Button/Text"));
             Assert.Equal("Score: 0 / 0", play.Show("Debug"));
@@ -157,7 +159,7 @@ public class CubeWallTests
         }
     }
 
-    /// <summary>SEQUENCE: keys by semitone, the chosen preset plays at the slider's speed, then the notes are awaited.</summary>
+    /// <summary>SEQUENCE: keys by semitone, the chosen preset plays at the slider's speed, then the notes are awaited; played again, from its first.</summary>
     [Fact]
     public void SequencePlaysThenAwaitsTheNotes()
     {
@@ -182,7 +184,9 @@ public class CubeWallTests
             play.Run("touch " + Right + " " + Key(0, ""));
             Assert.Equal("Touche_Blanche", play.Show(Key(0)));
             Assert.Equal("Touche_Surbrillance", play.Show(Key(2)));
-            Assert.DoesNotContain("Exception", play.Run("wait 5.5"));
+            foreach (int note in new[] { 2, 4, 5, 7, 9, 11 }) play.Run("touch " + Right + " " + Key(note, ""));
+            Assert.DoesNotContain("Exception", play.Run("send Container StartPlaySequence", "wait 5.5"));
+            Assert.Equal("Touche_Surbrillance", play.Show(Key(0)));
             Assert.StartsWith("Pitch", play.Show("Debug"));
         }
     }
