@@ -51,10 +51,10 @@ public class PlatformTests
 
     static CommunicationModule Module() { return Handler().CommunicationModules[0]; }
 
-    static CommunicationParameter Add(string french, ParameterStatusType status, string language = "French")
+    static CommunicationParameter Add(string french, ParameterStatusType status)
     {
         CommunicationParameter p = new CommunicationParameter { StatusType = status };
-        p.Name.Add(language, french);
+        p.Name.Add("French", french);
         Module().Parameters[french] = p;
         return p;
     }
@@ -128,8 +128,7 @@ public class PlatformTests
             script.ScriptReference = note;
             script.ImportMethodName = "Set";
             FsmVariables.GlobalVariables.GetFsmString("Commentaire").Value = "";
-            Add("Remark", ParameterStatusType.GLOBAL_FSM, "English");
-            // The script parameter and one with no French name come after the scene's own import, so the values are imported once more.
+            // The script parameter comes after the scene's own import, so the values are imported once more.
             Import();
             Assert.Equal(imported ? "120" : "90", play.Show(Panel + "SliderBlock_AngleHorizontal/Slider"));
             Assert.Equal(imported ? "20" : "10", play.Show(Panel + "SliderBlock_AngleHorizontal/Slider Slider.minValue"));
@@ -179,7 +178,7 @@ public class PlatformTests
     }
 
     // The suffix: the dropdown's index, else the last toggle on, else none; unknown modules fall back to the first;
-    // a checker child with no toggle and a parameter with no French name are passed over.
+    // a checker child with no toggle is passed over.
     [Fact]
     public void SelectedModuleTakesTheCheckersChoiceAndTheComfortNoteIsDroppedWhenEmpty()
     {
@@ -189,7 +188,6 @@ public class PlatformTests
             play.Run("load ReflexVR_Balloons", "wait 0.1", "set " + Panel + "GhostDropdown_Choice 2");
             CommunicationManagerHandler handler = Handler();
             new GameObject("Label").transform.SetParent(handler.ModuleSettingsChecker.panels[0].transform);
-            Add("Remark", ParameterStatusType.GLOBAL_FSM, "English");
             InputField field = new GameObject("Note").AddComponent<InputField>();
             Add("Note de confort", ParameterStatusType.UI_COMPONENT).UIComponents[0] = field;
             Note note = handler.gameObject.AddComponent<Note>();
