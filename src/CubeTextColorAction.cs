@@ -82,7 +82,7 @@ public class CubeTextColorAction : MonoBehaviour
 				{
 					textColorBehavior.InputReceived(false, gameObject);
 				}
-				if (_Mode == GridGenerationScript.GameMode.STROOP && transform.Find("Text").GetComponent<TMPro.TextMeshPro>().text != "")
+				if (transform.Find("Text").GetComponent<TMPro.TextMeshPro>().text != "")
 					_TotalPressed++;
 				// Clearing the label marks the word as consumed; Update and the count above test
 				// for an empty label.
