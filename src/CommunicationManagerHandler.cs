@@ -334,10 +334,10 @@ public class CommunicationManagerHandler : MonoBehaviour
                     }
                     // The export method must be public, take no parameters and return object. Its
                     // result becomes the content as is.
-                    var calledMehodInfo = GetMethodInfoFromName(work_param.ScriptReference, work_param.ExportMethodName, typeof(object));
-                    if (calledMehodInfo != null)
+                    var calledMethodInfo = GetMethodInfoFromName(work_param.ScriptReference, work_param.ExportMethodName, typeof(object));
+                    if (calledMethodInfo != null)
                     {
-                        object work_value = calledMehodInfo.Invoke(work_param.ScriptReference, new object[] {});
+                        object work_value = calledMethodInfo.Invoke(work_param.ScriptReference, new object[] {});
                         parameterManager.ParameterManager.Parameters[parameter.Value.Name["French"]].Content = work_value;
                     }
                     break;
@@ -575,10 +575,10 @@ public class CommunicationManagerHandler : MonoBehaviour
                         }
                         // The import method must be public, return void and take one object
                         // parameter. It receives the raw content, which may still be a JToken.
-                        var calledMehodInfo = GetMethodInfoFromName(work_param.ScriptReference, work_param.ImportMethodName, typeof(void), new Type[] { typeof(object) });
-                        if (calledMehodInfo != null)
+                        var calledMethodInfo = GetMethodInfoFromName(work_param.ScriptReference, work_param.ImportMethodName, typeof(void), new Type[] { typeof(object) });
+                        if (calledMethodInfo != null)
                         {
-                            calledMehodInfo.Invoke(work_param.ScriptReference, new object[] { uiParameter.Value.Content });
+                            calledMethodInfo.Invoke(work_param.ScriptReference, new object[] { uiParameter.Value.Content });
                         }
                         break;
 

@@ -12,10 +12,10 @@ public class CubeSequenceAction : MonoBehaviour
 
 	public void PressPianoNote()
 	{
-		SequenceBehaviour seqBehtaviour = _GetActivatedSequenceBehaviour();
-		if (seqBehtaviour != null)
+		SequenceBehaviour seqBehaviour = _GetActivatedSequenceBehaviour();
+		if (seqBehaviour != null)
 		{
-			GetComponent<Renderer>().sharedMaterial = seqBehtaviour.ActivatedMaterial;
+			GetComponent<Renderer>().sharedMaterial = seqBehaviour.ActivatedMaterial;
 			Debug.Log(gameObject.name);
 		}
 

@@ -20,7 +20,7 @@ public class NewStandingRecenter : MonoBehaviour
     {
         Recenter();
         // A second recenter after one second covers a headset pose that is not yet valid at Start.
-        StartCoroutine(_AutoRencenter());
+        StartCoroutine(_AutoRecenter());
     }
 
     void Update()
@@ -47,7 +47,7 @@ public class NewStandingRecenter : MonoBehaviour
         CurrentRecenteredHeight = mainCamera.transform.position.y;
     }
 
-    private IEnumerator _AutoRencenter()
+    private IEnumerator _AutoRecenter()
     {
         // Real time, so the delay does not depend on Time.timeScale.
         yield return new WaitForSecondsRealtime(1.0f);

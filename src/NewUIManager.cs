@@ -325,7 +325,7 @@ public class NewUIManager : MonoBehaviour
     void ShowResults()
     {
         Result_Time.text = wallManager.GetTime().ToString("F1");
-        Result_TimeRemaining.transform.parent.gameObject.SetActive(wallManager.LimitedDuraction());
+        Result_TimeRemaining.transform.parent.gameObject.SetActive(wallManager.LimitedDuration());
         Result_TimeRemaining.text = wallManager.GetTimeRemaining().ToString("F1");
         // Score is the percentage of touched balloons over all outcomes, shown as "--" before the
         // first outcome. For example, 8 touched, 1 error and 1 missed give 80.

@@ -99,7 +99,7 @@ public class NewWallManager : MonoBehaviour
         }
 
         // A TotalDuration of zero or less means no time limit, so Quit is never called.
-        if (GetTimeRemaining() <= 0 && LimitedDuraction() && quitManager != null)
+        if (GetTimeRemaining() <= 0 && LimitedDuration() && quitManager != null)
         {
             quitManager.Quit();
         }
@@ -197,12 +197,12 @@ public class NewWallManager : MonoBehaviour
                 var l = new List<NewBalloon>(m_Balloons);
                 // Avoids the same balloon twice in a row, except when traps are on or only one
                 // balloon exists.
-                if (lastBaloon && l.Count > 1 && !NewReflexVRData.instance.EnableTraps)
+                if (lastBalloon && l.Count > 1 && !NewReflexVRData.instance.EnableTraps)
                 {
-                    l.Remove(lastBaloon);
+                    l.Remove(lastBalloon);
                 }
-                lastBaloon = l[Random.Range(0, l.Count)];
-                lastBaloon.ChangeState(BallonOrTrap(NewBalloon.State.Both));
+                lastBalloon = l[Random.Range(0, l.Count)];
+                lastBalloon.ChangeState(BallonOrTrap(NewBalloon.State.Both));
                 break;
         }
     }
@@ -235,7 +235,7 @@ public class NewWallManager : MonoBehaviour
         }
     }
 
-    NewBalloon lastBaloon;
+    NewBalloon lastBalloon;
     List<NewBalloon> m_Balloons = new List<NewBalloon>();
     List<NewBalloon> CreateBalloons()
     {
@@ -252,12 +252,12 @@ public class NewWallManager : MonoBehaviour
 
         // Half the scaled balloon depth: BalloonSize is a percentage and /200 is /100 then halved.
         // It pushes the centres back so the front faces sit at DistanceToBalloons.
-        float vrValue = _balloonBounds.z * NewReflexVRData.instance.BalloonSize / 200;
+        float halfBalloonDepth = _balloonBounds.z * NewReflexVRData.instance.BalloonSize / 200;
         float yPos;
         float horAngle;
 
         //Tinier angle => deeper the balloon should go
-        float radius = NewReflexVRData.instance.DistanceToBalloons + vrValue;
+        float radius = NewReflexVRData.instance.DistanceToBalloons + halfBalloonDepth;
 
         float y = NewReflexVRData.instance.VerticalHeight;
         for (int x = 0; x < NewReflexVRData.instance.BallonsMatrix.x; x++)
@@ -305,12 +305,12 @@ public class NewWallManager : MonoBehaviour
     {
         List<NewBalloon> balloons = new List<NewBalloon>();
 
-        float vrValue = _balloonBounds.z * NewReflexVRData.instance.BalloonSize / 200;
+        float halfBalloonDepth = _balloonBounds.z * NewReflexVRData.instance.BalloonSize / 200;
         float yPos;
         float horPos;
 
         //Tinier angle => deeper the balloon should go
-        float radius = NewReflexVRData.instance.DistanceToBalloons + vrValue;
+        float radius = NewReflexVRData.instance.DistanceToBalloons + halfBalloonDepth;
         float depth = NewReflexVRData.instance.VerticalHeight;
         // Adds 15 degrees of margin so the wall extends past the outermost balloons.
         float angleOffset = NewReflexVRData.instance.HorizontalAngle + 15; //move 15 outside 60°
@@ -485,7 +485,7 @@ public class NewWallManager : MonoBehaviour
         return timeElapsed;
     }
 
-    public bool LimitedDuraction()
+    public bool LimitedDuration()
     {
         return NewReflexVRData.instance.TotalDuration > 0;
     }

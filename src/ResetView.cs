@@ -86,9 +86,9 @@ public abstract class ResetView : MonoBehaviour
 
     protected void SetForcedHeight()
     {
-        Vector3 boss = transform.parent.position;
-        boss.y = m_Y_forced;
-        transform.parent.position = boss;
+        Vector3 parentPosition = transform.parent.position;
+        parentPosition.y = m_Y_forced;
+        transform.parent.position = parentPosition;
     }
 
     protected abstract void RecenterState();

@@ -108,16 +108,15 @@ public class StroopManager : MonoBehaviour
 
 		for (int i = 0; i < m_pannel1.transform.childCount; i++)
 		{
-			int tmp = 0;
-			tmp = UnityEngine.Random.Range(10, 20);
+			int colorNumber = UnityEngine.Random.Range(10, 20);
 			// Range(0, 4) yields 0..3. Rerolling avoids the same colour twice in a row. Because
 			// the last value starts at 0, the first word is never Rouge.
 			do
 			{
-				tmp = UnityEngine.Random.Range(0, 4);
-			} while (lastColorNumber == tmp);
-			m_pannel1.transform.GetChild(i).GetComponent<Text>().text = m_colors_str[tmp];
-			lastColorNumber = tmp;
+				colorNumber = UnityEngine.Random.Range(0, 4);
+			} while (lastColorNumber == colorNumber);
+			m_pannel1.transform.GetChild(i).GetComponent<Text>().text = m_colors_str[colorNumber];
+			lastColorNumber = colorNumber;
 		}
 	}
 	void CreatePannel2()
@@ -129,14 +128,13 @@ public class StroopManager : MonoBehaviour
 
 		for (int i = 0; i < m_pannel2.transform.childCount; i++)
 		{
-			int tmp = 0;
-			tmp = UnityEngine.Random.Range(10, 20);
+			int colorNumber = UnityEngine.Random.Range(10, 20);
 			do
 			{
-				tmp = UnityEngine.Random.Range(0, 4);
-			} while (lastColorNumber ==  tmp);
-			m_pannel2.transform.GetChild(i).GetComponent<Image>().color = m_colors[tmp];
-			lastColorNumber = tmp;
+				colorNumber = UnityEngine.Random.Range(0, 4);
+			} while (lastColorNumber ==  colorNumber);
+			m_pannel2.transform.GetChild(i).GetComponent<Image>().color = m_colors[colorNumber];
+			lastColorNumber = colorNumber;
 		}
 	}
 	void CreatePannel3()
@@ -150,22 +148,20 @@ public class StroopManager : MonoBehaviour
 
 		for (int i = 0; i < m_pannel3.transform.childCount; i++)
 		{
-			int tmp_Text = 0;
-			tmp_Text = UnityEngine.Random.Range(10, 20);
+			int textColorNumber = UnityEngine.Random.Range(10, 20);
 			do
 			{
-				tmp_Text = UnityEngine.Random.Range(0, 4);
-			} while (lastColorTextNumber == tmp_Text);
-			int tmp_Back = 0;
-			tmp_Back = UnityEngine.Random.Range(10, 20);
+				textColorNumber = UnityEngine.Random.Range(0, 4);
+			} while (lastColorTextNumber == textColorNumber);
+			int backColorNumber = UnityEngine.Random.Range(10, 20);
 			do
 			{
-				tmp_Back = UnityEngine.Random.Range(0, 4);
-			} while (tmp_Back == tmp_Text || lastColorBackNumber == tmp_Back);
-			m_pannel3.transform.GetChild(i).GetComponent<Text>().text = m_colors_str[tmp_Text];
-			m_pannel3.transform.GetChild(i).GetComponent<Text>().color = m_colors[tmp_Back];
-			lastColorTextNumber = tmp_Text;
-			lastColorBackNumber = tmp_Back;
+				backColorNumber = UnityEngine.Random.Range(0, 4);
+			} while (backColorNumber == textColorNumber || lastColorBackNumber == backColorNumber);
+			m_pannel3.transform.GetChild(i).GetComponent<Text>().text = m_colors_str[textColorNumber];
+			m_pannel3.transform.GetChild(i).GetComponent<Text>().color = m_colors[backColorNumber];
+			lastColorTextNumber = textColorNumber;
+			lastColorBackNumber = backColorNumber;
 
 		}
 
