@@ -1,6 +1,4 @@
 using UnityEngine;
-using Debug = UnityEngine.Debug;
-using UI = UnityEngine.UI;
 
 public class CubeTextColorAction : MonoBehaviour
 {

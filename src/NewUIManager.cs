@@ -333,7 +333,7 @@ public class NewUIManager : MonoBehaviour
         {
             Result_Score.text = Mathf.RoundToInt(100 *
                 (float)wallManager.score_balloonsTouched
-                / (float)(wallManager.score_balloonsTouched + wallManager.score_Errors + wallManager.score_balloonMissed)
+                / (wallManager.score_balloonsTouched + wallManager.score_Errors + wallManager.score_balloonMissed)
                 ).ToString("F0");
         }
         else

@@ -506,7 +506,7 @@ public class NewWallManager : MonoBehaviour
 
         if (reflexesTime.Count > 0)
         {
-            return sum / (float)reflexesTime.Count;
+            return sum / reflexesTime.Count;
         }
         // An empty list returns 0.
         return sum;

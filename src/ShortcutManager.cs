@@ -19,12 +19,12 @@ public class ShortcutManager
     public ShortcutManager(string richTextContent, List<string> imagePaths = null)
     {
         // A null list gives an empty one, so AddImagePath never meets a null list.
-        ImagePaths = imagePaths != null ? imagePaths.Clone() as List<string> : new List<string>();
+        ImagePaths = imagePaths != null ? imagePaths.Clone() : new List<string>();
     }
 
     public ShortcutManager(ShortcutManager other)
     {
-        ImagePaths = other.ImagePaths != null ? other.ImagePaths.Clone() as List<string> : new List<string>();
+        ImagePaths = other.ImagePaths != null ? other.ImagePaths.Clone() : new List<string>();
     }
 
     public void AddImagePath(string imageName)

@@ -25,7 +25,7 @@ public class StepManager
     public StepManager(List<AStep> steps)
     {
         // A null list becomes an empty one so AddStep is always usable.
-        Steps = steps != null ? steps.Clone() as List<AStep> : new List<AStep>();
+        Steps = steps != null ? steps.Clone() : new List<AStep>();
     }
 
     /// <summary>
@@ -34,7 +34,7 @@ public class StepManager
     public StepManager(StepManager other)
     {
         // A null Steps on the source is replaced by an empty list.
-        Steps = other.Steps != null ? other.Steps.Clone() as List<AStep> : new List<AStep>();
+        Steps = other.Steps != null ? other.Steps.Clone() : new List<AStep>();
     }
 
     /// <summary>

@@ -22,7 +22,7 @@ public class SubmodulesManager
     public SubmodulesManager(List<ASubmodule> submodules)
     {
         // A null argument yields an empty list, so AddSubmodule never meets a null list.
-        Submodules = submodules != null ? submodules.Clone() as List<ASubmodule> : new List<ASubmodule>();
+        Submodules = submodules != null ? submodules.Clone() : new List<ASubmodule>();
     }
 
     /// <summary>
@@ -32,7 +32,7 @@ public class SubmodulesManager
     public SubmodulesManager(SubmodulesManager other)
     {
         // The source list is copied; a null list on the source becomes an empty one.
-        Submodules = other.Submodules != null ? other.Submodules.Clone() as List<ASubmodule> : new List<ASubmodule>();
+        Submodules = other.Submodules != null ? other.Submodules.Clone() : new List<ASubmodule>();
     }
 
     /// <summary>

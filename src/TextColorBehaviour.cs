@@ -101,7 +101,7 @@ public class TextColorBehaviour : MonoBehaviour
 
                 // Percentage of hits, e.g. 3 of 4 gives 75; the zero check avoids dividing by
                 // zero.
-                float GPScore = TotalPressed > 0 ? ((float)CorrectPressed / ((float)TotalPressed)) * 100 : 0.0f;
+                float GPScore = TotalPressed > 0 ? ((float)CorrectPressed / TotalPressed) * 100 : 0.0f;
                 GameObject.Find("ScoreGP").GetComponentInChildren<TextMeshProUGUI>().text = GPScore.ToString("0");
             }
         }
@@ -126,7 +126,7 @@ public class TextColorBehaviour : MonoBehaviour
         WrongIsActiv = false;
 
         // TotalPressed was just zeroed, so this always shows 0.
-        float GPScore = TotalPressed > 0 ? ((float)CorrectPressed / ((float)TotalPressed)) * 100 : 0.0f;
+        float GPScore = TotalPressed > 0 ? ((float)CorrectPressed / TotalPressed) * 100 : 0.0f;
         GameObject.Find("ScoreGP").GetComponentInChildren<TextMeshProUGUI>().text = GPScore.ToString("0");
         GameObject.Find("ReflexAverageGP").GetComponent<TextMeshProUGUI>().text = reflexAverage.ToString("0.0");
 
@@ -338,7 +338,7 @@ public class TextColorBehaviour : MonoBehaviour
 
     void Update()
     {
-        float GPScore = TotalPressed > 0 ? ((float)CorrectPressed / ((float)TotalPressed)) * 100 : 0.0f;
+        float GPScore = TotalPressed > 0 ? ((float)CorrectPressed / TotalPressed) * 100 : 0.0f;
         GameObject.Find("ScoreGP").GetComponentInChildren<TextMeshProUGUI>().text = GPScore.ToString("0");
 
         if (nbrReflex == 0)

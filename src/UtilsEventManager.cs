@@ -145,7 +145,7 @@ public class UtilsEventManager : MonoBehaviour
         {
             // At most one sequence stays enabled, chosen by component order. An index out of range
             // disables them all.
-            sequenceBehaviours[i].enabled = (index == i) ? true : false;
+            sequenceBehaviours[i].enabled = index == i;
         }
     }
 
