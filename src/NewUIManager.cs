@@ -188,7 +188,7 @@ public class NewUIManager : MonoBehaviour
                 float columnsWidth = Mathf.Sqrt(2.0f * Mathf.Pow(wallManager.GetBalloonRealBounds().x, 2.0f));
                 // Arc length of the curved wall, 2πd·angle/360. For example, d = 1.5 and angle =
                 // 90 give about 2.36, so 8 columns with the pitch above.
-                float totalWallWidth = 2.0f * 3.1415927f * (NewReflexVRData.instance.DistanceToBalloons) * NewReflexVRData.instance.HorizontalAngle / 360.0f;
+                float totalWallWidth = 2.0f * Mathf.PI * (NewReflexVRData.instance.DistanceToBalloons) * NewReflexVRData.instance.HorizontalAngle / 360.0f;
                 // Columns are clamped to 1..25, the same range the input field accepts.
                 NewReflexVRData.instance.BallonsMatrix.x = Mathf.Clamp(Mathf.FloorToInt(totalWallWidth / columnsWidth), 1, 25);
 

@@ -112,7 +112,7 @@ public class NewUIManager_Menu : MonoBehaviour
             // Column pitch is the balloon width times the square root of 2, and the wall width is
             // the arc 2πd·angle/360. For example, d = 1.5 and 90 degrees give about 2.36.
             float columnsWidth = Mathf.Sqrt(2.0f * Mathf.Pow(wallManager.GetBalloonRealBounds().x, 2.0f));
-            float totalWallWidth = 2.0f * 3.1415927f * (NewReflexVRData.instance.DistanceToBalloons) * NewReflexVRData.instance.HorizontalAngle / 360.0f;
+            float totalWallWidth = 2.0f * Mathf.PI * (NewReflexVRData.instance.DistanceToBalloons) * NewReflexVRData.instance.HorizontalAngle / 360.0f;
             NewReflexVRData.instance.BallonsMatrix.x = Mathf.Clamp(Mathf.FloorToInt(totalWallWidth / columnsWidth), 1, 25);
 
             // Rows overlap by 10% of balloon height; columns are clamped to 1..25 and rows to
