@@ -262,9 +262,6 @@ public class NewWallManager : MonoBehaviour
         float y = NewReflexVRData.instance.VerticalHeight;
         for (int x = 0; x < NewReflexVRData.instance.BallonsMatrix.x; x++)
         {
-            // Unused here. With one column it would divide by zero, but the angle below uses (x +
-            // 0.5) per column instead.
-            float percent_x = (float)x / (NewReflexVRData.instance.BallonsMatrix.x - 1);
             for (int i = 0; i < NewReflexVRData.instance.BallonsMatrix.y; i++)
             {
                 float percent_y;
