@@ -174,7 +174,7 @@ public class CommunicationManagerHandler : MonoBehaviour
             }
             // Rewrites SelectedModule as the module name plus the suffix, such as "Module;3" for
             // dropdown index 3. It has no suffix when nothing was chosen.
-            settings.SelectedModule = (selectedModule != null ? selectedModule.Clone() as string: "") + suffixName;
+            settings.SelectedModule = (selectedModule ?? "") + suffixName;
         }
 
         // The dictionary is cleared first so that parameters from an earlier module do not survive
@@ -197,7 +197,7 @@ public class CommunicationManagerHandler : MonoBehaviour
             {
                 foreach (KeyValuePair<string, string> pair in work_param.Name)
                 {
-                    names.Add(pair.Key.Clone() as string, pair.Value.Clone() as string);
+                    names.Add(pair.Key, pair.Value);
                 }
             }
             // The dictionary is keyed by the French name, and every read below looks up that key,
@@ -394,8 +394,8 @@ public class CommunicationManagerHandler : MonoBehaviour
         {
             CommunicationManagerInstance.InputSettings = CommunicationManager.ImportClass(Application.dataPath + "/../Input.json", typeof(CommunicationSettings), false) as CommunicationSettings;
             CommunicationManagerInstance.OutputSettings = new CommunicationSettings();
-            CommunicationManagerInstance.OutputSettings.SelectedModule = CommunicationManagerInstance.InputSettings.SelectedModule != null ? CommunicationManagerInstance.InputSettings.SelectedModule.Clone() as string : "";
-            CommunicationManagerInstance.OutputSettings.SelectedPatient = CommunicationManagerInstance.InputSettings.SelectedPatient != null ? CommunicationManagerInstance.InputSettings.SelectedPatient.Clone() as string: "";
+            CommunicationManagerInstance.OutputSettings.SelectedModule = CommunicationManagerInstance.InputSettings.SelectedModule ?? "";
+            CommunicationManagerInstance.OutputSettings.SelectedPatient = CommunicationManagerInstance.InputSettings.SelectedPatient ?? "";
             _RefreshDataFromLocalSettings(CommunicationManagerInstance.OutputSettings, false);
             CommunicationManagerInstance.SerializeOutputSettings(Application.dataPath + "/../Output.json");
         }

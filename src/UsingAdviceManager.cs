@@ -18,14 +18,14 @@ public class UsingAdviceManager
     {
         // Null text becomes "" so the content can be displayed or concatenated without a null
         // check.
-        RichTextContent = richTextContent != null ? richTextContent.Clone() as string : "";
+        RichTextContent = richTextContent ?? "";
         ImagePaths = imagePaths != null ? imagePaths.Clone() : new List<string>();
     }
 
     public UsingAdviceManager(UsingAdviceManager other)
     {
         // Null fields on the source are replaced by empty values in the copy.
-        RichTextContent = other.RichTextContent != null ? other.RichTextContent.Clone() as string : "";
+        RichTextContent = other.RichTextContent ?? "";
         ImagePaths = other.ImagePaths != null ? other.ImagePaths.Clone() : new List<string>();
     }
 
