@@ -308,7 +308,7 @@ public class NewWallManager : MonoBehaviour
 
         //Tinier angle => deeper the balloon should go
         float radius = NewReflexVRData.instance.DistanceToBalloons + halfBalloonDepth;
-        float depth = NewReflexVRData.instance.VerticalHeight;
+        float height = NewReflexVRData.instance.VerticalHeight;
         // Adds 15 degrees of margin so the wall extends past the outermost balloons.
         float angleOffset = NewReflexVRData.instance.HorizontalAngle + 15; //move 15 outside 60°
         // Arc length of the cylinder wall at the same radius, so the flat wall is as wide as the
@@ -324,7 +324,7 @@ public class NewWallManager : MonoBehaviour
                 // Unlike the cylinder, the columns run edge to edge across the full width,
                 // including the margin.
                 horPos = Mathf.Lerp(-width / 2, width / 2, percent_x);
-                yPos = Mathf.Lerp(-depth / 2, depth / 2, percent_y);
+                yPos = Mathf.Lerp(-height / 2, height / 2, percent_y);
 
                 Vector3 pos = new Vector3();
                 pos.x = horPos;
@@ -355,13 +355,13 @@ public class NewWallManager : MonoBehaviour
         float radius = NewReflexVRData.instance.DistanceToBalloons + _balloonBounds.z * NewReflexVRData.instance.BalloonSize / 100;
         // Taller than the balloon spread by one balloon height, so the top and bottom rows fit on
         // the wall.
-        float depth = NewReflexVRData.instance.VerticalHeight + NewReflexVRData.instance.BalloonSize / 100 * _balloonBounds.y;
+        float height = NewReflexVRData.instance.VerticalHeight + NewReflexVRData.instance.BalloonSize / 100 * _balloonBounds.y;
 
         if (NewReflexVRData.instance.UseFlatWall)
         {
-            return CreateFlatWall(Mathf.Clamp(angleOffset, 0, 360), radius, depth, inverted);
+            return CreateFlatWall(Mathf.Clamp(angleOffset, 0, 360), radius, height, inverted);
         }
-        return CreateCylinderWall(Mathf.Clamp(angleOffset, 0, 360), radius, depth, inverted);
+        return CreateCylinderWall(Mathf.Clamp(angleOffset, 0, 360), radius, height, inverted);
     }
 
     Mesh CreateCylinderWall(float wallAngle, float distance, float height, bool inverted = false)
